@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class RankingUser : MonoBehaviour
+{
+    [SerializeField]
+    private Renderer character;
+    [SerializeField]
+    private TextMesh characterName;
+    [SerializeField]
+    private TextMesh pointsText;
+
+    private const string DATAPATH = "Textures/CharactersInterface/";
+
+    public void Configue(string charName, Color nameColor, string points)
+    {
+        // Loads the "_3" texture variant of the character name from Resources.
+        this.character.material.mainTexture = Resources.Load(DATAPATH + charName + "_3", typeof(Texture)) as Texture;
+        this.characterName.color = nameColor;
+        this.pointsText.text = points;
+        // Spaces are stripped from the name for the lookup; if no entry is found, the raw name is
+        // shown.
+        LocationText tex = LocalizationManager.GetText(charName.Replace(" ", string.Empty));
+        if (tex == null)
+        {
+            this.characterName.text = charName;
+        }
+        else
+        {
+            this.characterName.text = tex.text;
+
+            if (!string.IsNullOrEmpty(tex.font))
+            {
+                Font f = FontStore.GetFont(tex.font);
+
+                if (f != null)
+                {
+                    characterName.font = f;
+                    characterName.renderer.material = f.material;
+                }
+            }
+        }
+    }
+}

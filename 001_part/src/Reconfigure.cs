@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Reconfigure : MonoBehaviour
+{
+    public Vector3 positionDirection = Vector3.zero;
+
+    void Awake()
+    {
+        // Moves along positionDirection by how much the aspect differs from 0.6666. Example: a
+        // 1080x1920 screen gives 0.6666 - 0.5625 ≈ 0.104. Runs once, then removes the component.
+        transform.position += positionDirection * (0.6666f - (float)Screen.height / (float)Screen.width);
+        Destroy(this);
+    }
+}
