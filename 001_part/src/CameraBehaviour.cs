@@ -75,7 +75,7 @@ public class CameraBehaviour : MonoBehaviour
 		// otherwise only the buttons are hidden.
 		if(ModuleCh == ConfirmItem.NextType.Chas)
 		{
-			ConfButt.WithoutButtons();
+			ConfButt.Unactive();
         switch (Changer)
             {
             #region ShowsAndHideChasis
@@ -105,7 +105,7 @@ public class CameraBehaviour : MonoBehaviour
 		else
 		if(ModuleCh == ConfirmItem.NextType.Esc)
 		{
-			ConfButt.WithoutButtons();
+			ConfButt.Unactive();
         switch (Changer)
             {
             #region ShowsAndHideEscape
@@ -133,7 +133,7 @@ public class CameraBehaviour : MonoBehaviour
 		else
 		if(ModuleCh == ConfirmItem.NextType.Wheel)
 		{
-			ConfButt.WithoutButtons();
+			ConfButt.Unactive();
         switch (Changer)
             {
             #region ShowsAndHideWheels
@@ -244,7 +244,7 @@ public class CameraBehaviour : MonoBehaviour
     void ResetCamera()
     {
         CameraBehaviour.State                               = CameraBehaviour.Phase.Close;
-        ConfButt.WithoutButtons();
+        ConfButt.Unactive();
 
         Chasis.SetActive(false);
         Wheel.SetActive(false);

@@ -135,7 +135,7 @@ public class ConfirmItem : MonoBehaviour
         else ButtonsBehaviour.CustomIsSaved();
     }
 
-	void Unactive()
+	public void Unactive()
 	{gameObject.SetActive(false); }
 
 	bool RayImpact(Collider _Col)

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine.Internal;
 using System.Collections.Generic;
 using System.Linq;
-using TournamentMode;
+using static TournamentMode;
 
 /// <summary>
 /// Sets up the race: lap count, grid order, car assignment and shared GM references, then watches

@@ -198,7 +198,7 @@ public class MainMenu : MonoBehaviour
 		control.ToRun.block = false;
 		control.Return.block = false;
 		// Cups opens the tournament customize screen; every other mode opens the single screen.
-		IM.ShowCustomize(GT.Game == GT.TypeGame.Cups ? OptionsController.CustomState.TOURNAMENT : OptionsController.CustomState.SINGLE); 
+		IM.ShowCustomize(GT.Game == GT.TypeGame.Cups ? OptionsController.CustomState.Cups : OptionsController.CustomState.Custom); 
 	}
 	
 	void InitAnim ()

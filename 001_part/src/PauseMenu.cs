@@ -114,7 +114,7 @@ public class PauseMenu : MonoBehaviour
         {
             // Within a tournament, a cup game returns to the cup screen and other games return to
             // the tournament menu.
-            IM.startsIn = GT.Game == GT.TypeGame.Cups ? IM.StartPoint.Cup : IM.StartPoint.TournMenu;
+            IM.startsIn = GT.Game == GT.TypeGame.Cups ? IM.StartPoint.Cups : IM.StartPoint.Tournament;
         }
         LoadCircuit.Show("InteractiveInterface");
     }
@@ -144,7 +144,7 @@ public class PauseMenu : MonoBehaviour
     {
         AudioListener.volume = 1f;
         Time.timeScale = 1;
-        IM.startsIn = GT.Game == GT.TypeGame.Cups ? IM.StartPoint.Cup :IM.StartPoint.Tourn;
+        IM.startsIn = GT.Game == GT.TypeGame.Cups ? IM.StartPoint.Cups :IM.StartPoint.Tournament;
         LoadCircuit.Show("InteractiveInterface");
     }
 }

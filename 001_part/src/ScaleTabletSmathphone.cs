@@ -8,7 +8,7 @@ public class ScaleTabletSmathphone : MonoBehaviour
 	{
 		// Only an Unknown default orientation gets the tablet scale; every other result keeps the
 		// original size.
-		if(NaturalOrientation.GetDeviceDefaultOrientation() == DeviceOrientation.Unknown)
+		if(NaturalOrientation.GetDeviceDefaultOrientation() == NaturalOrientation.DeviceOrientation.Unknown)
 		{
 			transform.localScale *= tabletScale;
 		}

@@ -11,7 +11,7 @@ public class SwipeArc : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Mouse.State == Mouse.States.JUST_PRESSED && Mouse.hasCollided(collider))
+        if (Mouse.State == Mouse.States.startPress && Mouse.hasCollided(collider))
         {
             Debug.Log(Time.time);
         }

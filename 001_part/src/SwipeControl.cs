@@ -84,7 +84,7 @@ public class SwipeControl : MonoBehaviour {
 
 	void Update () {
 		touched = false;
-		if (Mouse.State != Mouse.States.None) {
+		if (Mouse.State != Mouse.States.normal) {
 			pos = new Vector3(Input.mousePosition[0], Screen.height - Input.mousePosition[1], 0);
 			tPos = matrix.inverse.MultiplyPoint3x4(pos);
 
@@ -116,7 +116,7 @@ public class SwipeControl : MonoBehaviour {
 					smoothValue = maxValue + 0.12f;
 				}
 
-                if (Mouse.State == Mouse.States.Confirm) {
+                if (Mouse.State == Mouse.States.endPress) {
 					// A release within 20 units of the press counts as a click. When clicking is
 					// enabled, a click moves to the next item.
 					if (Mouse.GetTouch.distPosMag < 20) {

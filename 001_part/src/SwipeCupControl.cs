@@ -105,19 +105,19 @@ public class SwipeCupControl : MonoBehaviour {
         }
 
         touched = false;
-		if (Mouse.State != Mouse.States.None) {
+		if (Mouse.State != Mouse.States.normal) {
 			// realSpeed scales the pointer position, which changes how far one drag moves the
 			// carousel.
 			pos = new Vector3(Input.mousePosition[0], Screen.height - Input.mousePosition[1], 0) * realSpeed;
 			tPos = matrix.inverse.MultiplyPoint3x4(pos);
 
-            if (Mouse.State == Mouse.States.Down && Mouse.hasCollided(mouseColl)) {
+            if (Mouse.State == Mouse.States.startPress && Mouse.hasCollided(mouseColl)) {
 				mouseStartArea = true;
 			}
 
 			if (mouseStartArea) {
 				touched = true;
-				if (Mouse.State == Mouse.States.Down) {
+				if (Mouse.State == Mouse.States.startPress) {
 					if (horizontal) {
 						smoothStartPos = smoothValue + tPos.x * partFactor;
 					} else {
@@ -138,7 +138,7 @@ public class SwipeCupControl : MonoBehaviour {
 					smoothValue = maxValue + 0.12f;
 				}
 
-                if (Mouse.State == Mouse.States.Confirm) {
+                if (Mouse.State == Mouse.States.endPress) {
 					if (Mouse.GetTouch.distPosMag < 20) {
 						if (clik || smoothClick) {
 							currentValue++;

@@ -107,7 +107,7 @@ public class VehicleManager
         // n is the index of the last track name, or -1 when there are no names.
         int n = CupsManager.InfoTrack.playerNames == null ? -1 : CupsManager.InfoTrack.playerNames.Length - 1;
 
-        if (GT.Game == GameMode.TIME_ATTACK)
+        if (GT.Game == GT.TypeGame.Soccer)
         {
             n = -1;
         }

@@ -31,12 +31,12 @@ public class Wheel : MonoBehaviour {
 	void Update () {
 		
 		switch(Mouse.State){
-			case Mouse.States.Moved:
+			case Mouse.States.press:
 				if(Mouse.GetTouch.currentPos.y < Screen.height * 0.4f){
 					pressing = true;
 				}
 				break;
-			case Mouse.States.Ended:
+			case Mouse.States.endPress:
 				pressing = false;
 				break;
 		}

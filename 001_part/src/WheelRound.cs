@@ -47,7 +47,7 @@ public class WheelRound : MonoBehaviour {
 	void Update () {
 		
 		switch(Mouse.State){
-			case Mouse.States.Moved:
+			case Mouse.States.press:
 				// Ignores move events unless the primary button or touch is still held down.
 				if (!Input.GetMouseButton(0)) break;
 				pressing = true;
@@ -72,7 +72,7 @@ public class WheelRound : MonoBehaviour {
 					
 				GM.lastTouchSide = Mouse.GetTouch.currentPos.x > Screen.width * 0.5f;
 				break;
-			case Mouse.States.Ended:
+			case Mouse.States.endPress:
 				EndPress();
 				break;
 		}
