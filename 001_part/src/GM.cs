@@ -18,12 +18,12 @@ public static class GM
     /// Parent object whose children, in order, are the checkpoint triggers (tag "CP"); the
     /// first child is the start and finish line, just ahead of the grid.
     /// </summary>
-    public const string CHECKPOINTS_NAME = "CheckPoints";
+    private const string CHECKPOINTS_NAME = "CheckPoints";
     /// <summary>
     /// Parent object whose children, in order, are the points of the path the AI follows. Without
     /// it the checkpoints make the path.
     /// </summary>
-    public const string MAIN_PATH_NAME = "MainPath";
+    private const string MAIN_PATH_NAME = "MainPath";
 
     #region Events
     public static Action Start, EndRace, NewLap, EndScore, Pause, Continue, EndStartAnimation;

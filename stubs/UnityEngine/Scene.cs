@@ -41,11 +41,17 @@ namespace UnityEngine
 			try
 			{
 				builder();
+				// Every script the builder made is filled; a script on a root object (a scene manager) is shared.
 				var made = new List<MonoBehaviour>();
+				var managers = new List<MonoBehaviour>();
 				foreach (GameObject go in Runtime.built.ToArray())
 					foreach (Component c in go.components)
-						if (c is MonoBehaviour mb) made.Add(mb);
-				foreach (MonoBehaviour mb in made) Fill(mb, made, new List<MonoBehaviour>());
+						if (c is MonoBehaviour mb)
+						{
+							made.Add(mb);
+							if (go.transform.parent is null) managers.Add(mb);
+						}
+				foreach (MonoBehaviour mb in made) Fill(mb, managers, new List<MonoBehaviour>());
 			}
 			catch (Exception e) { Runtime.Report(e); }
 			finally { Runtime.built = null; }
@@ -61,7 +67,7 @@ namespace UnityEngine
 				&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
-		// Fills the serialized fields still null: a script the builder made, a script up the chain, or a blank object.
+		// Fills the serialized fields still null: a scene manager, a script up the chain, or a blank object.
 		static void Fill(MonoBehaviour s, List<MonoBehaviour> made, List<MonoBehaviour> chain)
 		{
 			chain.Add(s);

@@ -1,0 +1,76 @@
+// Drives the game as the host starts it: fresh prefs, the scenes loaded through the host's builders,
+// frames stepped, and taps given through the input stand-in at a button's place on screen.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	static bool registered;
+
+	/// <summary>An empty world with fresh prefs; the game's statics that carry a start point are reset.</summary>
+	public static void Fresh()
+	{
+		if (!registered)
+		{
+			Scenes.Register();
+			EngineHost.RegisterScene("Empty", () => { });
+			registered = true;
+		}
+		// Loading an empty scene ends the last test's objects as a scene change does.
+		EngineHost.LoadScene("Empty");
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		EngineHost.Language = SystemLanguage.English;
+		IM.startsIn = IM.StartPoint.Menu;
+	}
+
+	/// <summary>From the host's start (the logos) until the menu scene runs.</summary>
+	public static void StartToMenu()
+	{
+		Fresh();
+		EngineHost.LoadScene(Scenes.First);
+		Until(() => Application.loadedLevelName == "InteractiveInterface", 30);
+		EngineHost.StepSeconds(1);
+	}
+
+	/// <summary>Steps frames until the condition holds, failing after the given game seconds.</summary>
+	public static void Until(Func<bool> condition, float seconds)
+	{
+		float end = Time.time + seconds;
+		while (!condition())
+		{
+			Assert.True(Time.time < end, "timed out");
+			EngineHost.Step();
+		}
+	}
+
+	/// <summary>
+	/// A tap on the target: it is brought in front of the main camera (nearest to the pointer), pressed
+	/// and released there, then put back.
+	/// </summary>
+	public static void Tap(Component target, float hold = 0.1f)
+	{
+		Camera cam = Camera.main;
+		Transform t = target.transform;
+		Vector3 old = t.position;
+		t.position = cam.transform.position + cam.transform.forward * 2f;
+		Vector3 screen = cam.WorldToScreenPoint(t.position);
+		EngineHost.SetMouse(screen, true);
+		EngineHost.StepSeconds(hold);
+		EngineHost.SetMouse(screen, false);
+		EngineHost.Step(2);
+		t.position = old;
+		EngineHost.StepSeconds(0.5f);
+	}
+
+	public static T One<T>() where T : Component
+	{
+		T[] all = EngineHost.All<T>();
+		Assert.Single(all);
+		return all[0];
+	}
+}
