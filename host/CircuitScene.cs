@@ -1,13 +1,177 @@
-// A circuit scene: GameplayManager, GUIManager, LoadCars, the cars under carsFather, the checkpoints
-// and the main path.
+// A circuit scene: the race camera (Cam), the interface camera with the pointer and the HUD, GameplayManager
+// with its prefabs, GUIManager, LoadCars, the six cars under carsFather, the checkpoints (CheckPoints), the
+// main path (MainPath), the item segments and the ground. The track is a circle run clockwise from the
+// start line at the origin, heading +z there; the grid lies behind the line.
 using System;
 using UnityEngine;
 
 public static partial class Scenes
 {
+	const float TrackRadius = 40f;
+	const int CheckPointCount = 8, PathPoints = 32, Cars = 6;
+	/// <summary>Where the interface lies, away from the track, so the pointer's rays meet only the HUD.</summary>
+	static readonly Vector3 HudPlace = new Vector3(0, 500, 0);
+
 	static void Circuit()
 	{
-		MainCamera();
-		Add<GameplayManager>("GameplayManager");
+		// The race camera comes first: the cameras' index 0 is the game view (GM.GetCamIndex).
+		Obj("RaceCamera", null, typeof(Camera), typeof(Cam)).transform.position = new Vector3(0, 5, -30);
+		Camera gui = MainCamera();
+		gui.transform.position = HudPlace + new Vector3(0, 0, -10);
+		Add<MouseUpdate>("MouseUpdate").useLayers = -1;
+
+		var ground = Obj("Ground", null, typeof(Renderer), typeof(Collider)).transform;
+		ground.position = new Vector3(TrackRadius, -0.5f, 0);
+		ground.localScale = new Vector3(8 * TrackRadius, 1, 8 * TrackRadius);
+
+		var cps = Obj("CheckPoints").transform;
+		for (int i = 0; i < CheckPointCount; i++)
+		{
+			var cp = Obj("CP" + i, cps, typeof(Collider));
+			cp.tag = "CP";
+			OnTrack(cp.transform, (float)i / CheckPointCount);
+			cp.transform.localScale = new Vector3(12, 4, 1);
+		}
+		var path = Obj("MainPath").transform;
+		for (int i = 0; i < PathPoints; i++) OnTrack(Obj("P" + i, path).transform, (float)i / PathPoints);
+
+		var gm = Add<GameplayManager>("GameplayManager");
+		GameplayData(gm);
+		gm.carsFather = Obj("carsFather").transform;
+		for (int i = 0; i < Cars; i++) RaceCar("Car" + i, gm.carsFather, new Vector3(i % 2 == 0 ? -1.5f : 1.5f, 0.5f, -3f - 3f * i));
+		Add<LoadCars>("LoadCars");
+
+		// Coins and power-up boxes, placed on the segments at each lap; diamonds at two of the points.
+		var segments = Add<SegmentManager>("SegmentManager");
+		segments.segmentCoins = new[] { Definition("Coins", "Coin", "C", 8) };
+		segments.segmentPower = new[] { Definition("PowerUps", "PowerUpBox", "PU", 4, typeof(PowerUpIten)) };
+		for (int i = 1; i < 4; i++)
+		{
+			var seg = Add<ItenSegment>("Segment" + i, segments.transform);
+			OnTrack(seg.transform, i / 4f);
+			seg.distX = 4;
+			seg.distZ = 16;
+		}
+		var diamonds = Add<SecondaryCoinPlacement>("Diamonds").transform;
+		for (int i = 0; i < 3; i++) OnTrack(Obj("D" + i, diamonds).transform, (i + 0.5f) / 3f);
+
+		Hud(gui);
+	}
+
+	/// <summary>Puts t on the track at that share of a lap, facing the way the race runs.</summary>
+	static void OnTrack(Transform t, float lap)
+	{
+		double a = lap * 2 * Math.PI;
+		t.position = new Vector3(TrackRadius * (1 - (float)Math.Cos(a)), 0.5f, TrackRadius * (float)Math.Sin(a));
+		t.rotation = Quaternion.Euler(0, lap * 360f, 0);
+	}
+
+	/// <summary>A car on the grid: body, the four wheels, and the moto that LoadCars dresses.</summary>
+	static void RaceCar(string name, Transform parent, Vector3 position)
+	{
+		var go = Obj(name, parent, typeof(Rigidbody), typeof(Collider), typeof(Car), typeof(TorqueLook));
+		go.transform.position = position;
+		Car car = go.GetComponent<Car>();
+		WheelSincronize[] wheels = new WheelSincronize[4];
+		for (int i = 0; i < 4; i++)
+		{
+			var wheel = Obj("Wheel" + i, go.transform, typeof(WheelCollider), typeof(WheelSincronize));
+			wheel.transform.localPosition = new Vector3(i % 2 == 0 ? 0.5f : -0.5f, -0.2f, i < 2 ? 0.8f : -0.8f);
+			wheels[i] = wheel.GetComponent<WheelSincronize>();
+			wheels[i].CorrespondingCollider = wheel.GetComponent<WheelCollider>();
+		}
+		car.wheelFR = wheels[0];
+		car.wheelFL = wheels[1];
+		car.wheelBR = wheels[2];
+		car.wheelBL = wheels[3];
+		Moto("BasicMoto", go.transform);
+	}
+
+	/// <summary>GameplayManager's prefabs and images: the power-ups (0 the turbo that TurboButton fires), the
+	/// diamond, and the place images.</summary>
+	static void GameplayData(GameplayManager gm)
+	{
+		var prefabs = Obj("Prefabs").transform;
+		prefabs.position = new Vector3(0, -100, 0);
+		Type[][] kinds =
+		{
+			new[] { typeof(PowerUpActive) },
+			new[] { typeof(AnchorActive), typeof(PowerUpGround), typeof(HingeJoint) },
+			new[] { typeof(IceActive), typeof(PowerUpGround) },
+			new[] { typeof(CloudActive), typeof(PowerUpGround) },
+			new[] { typeof(BubbleActive), typeof(PowerUpGround) },
+			new[] { typeof(DoubleActive) },
+			new[] { typeof(MagnetActive) },
+			new[] { typeof(RandomGround), typeof(Rigidbody), typeof(AudioSource) },
+		};
+		gm.powerUps = new GameObject[kinds.Length];
+		gm.powerUpsImages = new Texture[kinds.Length];
+		for (int i = 0; i < kinds.Length; i++)
+		{
+			var pu = Obj(kinds[i][0].Name, prefabs, More(kinds[i], typeof(Renderer), typeof(Collider)));
+			if (pu.GetComponent<PowerUpGround>() != null) pu.tag = "PUA";
+			gm.powerUps[i] = pu;
+			gm.powerUpsImages[i] = EngineHost.Texture("PowerUp" + i);
+		}
+		gm.powerUps[7].GetComponent<Rigidbody>().isKinematic = true;
+		Set(gm.powerUps[7].GetComponent<RandomGround>(), "activate", new[] { gm.powerUps[2], gm.powerUps[3], gm.powerUps[4] });
+		gm.diamond = Obj("diamond_FC", prefabs, typeof(Renderer), typeof(Collider));
+		gm.diamond.tag = "D";
+		gm.positions = new Texture[Cars];
+		for (int i = 0; i < Cars; i++) gm.positions[i] = EngineHost.Texture("Position" + i);
+	}
+
+	/// <summary>A segment definition: items of one kind along the middle lanes.</summary>
+	static GameObject Definition(string name, string item, string tag, int count, params Type[] more)
+	{
+		var def = Obj(name, null, typeof(ItenSegmentDefinition));
+		def.transform.position = new Vector3(0, -100, 0);
+		for (int i = 0; i < count; i++)
+		{
+			var it = Obj(item, def.transform, More(more, typeof(Renderer), typeof(Collider)));
+			it.tag = tag;
+			it.transform.localPosition = new Vector3(i % 2 == 0 ? -0.5f : 0.5f, 0, i * 2 - count + 0.5f);
+		}
+		return def;
+	}
+
+	/// <summary>GUIManager and the HUD, in front of the interface camera.</summary>
+	static void Hud(Camera gui)
+	{
+		T Part<T>(string name, params Type[] more) where T : Component
+		{
+			var go = Obj(name, null, More(more, typeof(T)));
+			go.transform.position = HudPlace;
+			return go.GetComponent<T>();
+		}
+		BasicButton[] Button(string name, Transform parent) { return new[] { Obj(name, parent, typeof(BasicButton), typeof(Renderer), typeof(Collider)).GetComponent<BasicButton>() }; }
+		Part<GUIManager>("GUIManager");
+		Part<PauseMenu>("PauseMenu");
+		Part<PopupInGame>("PopupInGame", typeof(ShowAndHideAnim));
+		Part<WheelRound>("WheelRound", typeof(Renderer)).guiCam = gui;
+		var pause = Part<PauseButton>("PauseButton", typeof(Renderer), typeof(Collider), typeof(BasicButton), typeof(ShowAndHideAnim));
+		pause.anim = pause.GetComponent<ShowAndHideAnim>();
+		Part<LapCounter>("LapCounter");
+		Part<LapsCounter>("LapsCounter");
+		Part<PositionCounter>("PositionCounter");
+		Part<PositionCounterImg>("PositionCounterImg", typeof(Renderer));
+		Set(Part<Chronometer>("Chronometer"), "text", new[] { Text("Time", null, "") });
+		Part<MoneyCounter>("MoneyCounter", typeof(ShowAndHideAnim));
+		Part<ButtonRespaw>("ButtonRespaw", typeof(ShowAndHideAnim));
+		var turbo = Part<TurboButton>("TurboButton");
+		Set(turbo, "button", Button("Turbo", turbo.transform));
+		Set(turbo, "buttonBuy", Button("Buy", turbo.transform));
+		Set(turbo, "buypopup", new[] { Add<ShowAndHideAnim>("BuyPopup", turbo.transform) });
+		var powerUp = Part<PowerUpButton>("PowerUpButton", typeof(Renderer), typeof(Collider));
+		powerUp.cam = gui;
+		powerUp.powerUpIndex = 1;
+	}
+
+	static Type[] More(Type[] more, params Type[] first)
+	{
+		var all = new Type[first.Length + more.Length];
+		first.CopyTo(all, 0);
+		more.CopyTo(all, first.Length);
+		return all;
 	}
 }

@@ -60,6 +60,9 @@ namespace UnityEngine
 
 		public static List<string> Errors { get { return errors; } }
 
+		// A blank texture asset with the name that a scene's material or texture list would have referred to.
+		public static Texture2D Texture(string name) { return new Texture2D { name = name }; }
+
 		public static void SetMouse(Vector3 position, bool button0)
 		{
 			Input.mouse = position;

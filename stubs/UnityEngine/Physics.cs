@@ -85,7 +85,21 @@ namespace UnityEngine
 		public float brakeTorque { get; set; }
 		public WheelFrictionCurve forwardFriction { get; set; } = new WheelFrictionCurve { stiffness = 1f };
 		public WheelFrictionCurve sidewaysFriction { get; set; } = new WheelFrictionCurve { stiffness = 1f };
-		public bool isGrounded { get { return false; } }
+
+		// On the ground when a collider of another body lies within its reach straight below (no suspension is
+		// simulated: a grounded wheel holds its body up, see Physics.Integrate).
+		public bool isGrounded
+		{
+			get
+			{
+				Transform root = transform.root;
+				foreach (RaycastHit hit in Physics.RaycastAll(new Ray(transform.position, new Vector3(0, -1, 0)), GroundReach, ~0))
+					if (hit.transform.root != root) return true;
+				return false;
+			}
+		}
+
+		const float GroundReach = 0.6f;
 	}
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -94,6 +108,7 @@ namespace UnityEngine
 	{
 		internal Vector3 angularVelocity = Vector3.zero;
 		internal float mass = 1f;
+		const float MaxAngularVelocity = 7f; // radians a second, Unity's default limit
 
 		public Vector3 velocity { get; set; }
 		public bool isKinematic { get; set; }
@@ -115,7 +130,9 @@ namespace UnityEngine
 
 		public void AddRelativeTorque(Vector3 torque)
 		{
-			if (!freezeRotation) angularVelocity += transform.rotation * torque * (Time.fixedDeltaTime / mass);
+			if (freezeRotation) return;
+			angularVelocity += transform.rotation * torque * (Time.fixedDeltaTime / mass);
+			if (angularVelocity.magnitude > MaxAngularVelocity) angularVelocity = angularVelocity.normalized * MaxAngularVelocity;
 		}
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -191,7 +208,8 @@ namespace UnityEngine
 			{
 				Rigidbody rb = go.GetComponent<Rigidbody>();
 				if (rb == null || rb.isKinematic || !go.activeInHierarchy) continue;
-				rb.velocity += gravity * dt;
+				if (!Array.Exists(go.GetComponentsInChildren<WheelCollider>(false), w => w.enabled && w.isGrounded)) rb.velocity += gravity * dt;
+				else if (rb.velocity.y < 0) rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
 				go.transform.position += rb.velocity * dt;
 				if (!rb.freezeRotation && rb.angularVelocity != Vector3.zero)
 					go.transform.rotation = Quaternion.AngleAxis(rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg, rb.angularVelocity) * go.transform.rotation;

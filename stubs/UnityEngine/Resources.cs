@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		// Text gives a TextAsset, an image a blank Texture2D (or Sprite), a sound a silent AudioClip, any other file
-		// a blank prefab (a unit box); nothing found, or a kind that does not fit the type asked, gives null.
+		// a blank prefab (a unit box, with the children the file names); nothing found, or a kind that does not fit the type asked, gives null.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file = Find(path);
@@ -25,7 +25,7 @@ namespace UnityEngine
 			if (Array.IndexOf(textExt, ext) >= 0) asset = new TextAsset { text = File.ReadAllText(file) };
 			else if (Array.IndexOf(imageExt, ext) >= 0) asset = systemTypeInstance == typeof(Sprite) ? (Object)new Sprite() : new Texture2D();
 			else if (Array.IndexOf(soundExt, ext) >= 0) asset = new AudioClip();
-			else asset = Prefab(name);
+			else asset = Prefab(name, file);
 			if (!systemTypeInstance.IsInstanceOfType(asset)) return null;
 			asset.name = name;
 			loaded[key] = asset;
@@ -41,10 +41,17 @@ namespace UnityEngine
 			return null;
 		}
 
-		static GameObject Prefab(string name)
+		// The prefab file names the children that the scripts look up (FindChild), one a line.
+		static GameObject Prefab(string name, string file)
 		{
 			Runtime.creatingAsset = true;
-			try { return new GameObject(name, typeof(Renderer), typeof(Collider)); }
+			try
+			{
+				var go = new GameObject(name, typeof(Renderer), typeof(Collider));
+				foreach (string line in File.ReadAllLines(file))
+					if (line.Trim().Length > 0) new GameObject(line.Trim()).transform.parent = go.transform;
+				return go;
+			}
 			finally { Runtime.creatingAsset = false; }
 		}
 

@@ -44,7 +44,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double now, real;
+		internal static double now, real, fixedNow; // fixedNow: game time of the last fixed step
 		internal static bool inFixedUpdate;
 
 		public static float time { get { return (float)now; } }
@@ -286,8 +286,10 @@ namespace UnityEngine
 			Time.real += 0.02;
 			Input.NewFrame();
 			RunStarts();
-			if (Time.timeScale > 0)
+			// Fixed steps follow game time, so a slowed-down game (timeScale under 1) steps its physics less often.
+			while (Time.fixedNow + Time.fixedDeltaTime <= Time.now + Epsilon)
 			{
+				Time.fixedNow += Time.fixedDeltaTime;
 				Time.inFixedUpdate = true;
 				try
 				{
@@ -481,7 +483,7 @@ namespace UnityEngine
 			delayedDestroy.Clear();
 			built = null;
 			frame = 0;
-			Time.now = Time.real = 0;
+			Time.now = Time.real = Time.fixedNow = 0;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			Scene.pendingLevel = null;

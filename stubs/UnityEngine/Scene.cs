@@ -77,7 +77,7 @@ namespace UnityEngine
 					if (!IsSerialized(f) || f.GetValue(s) != null) continue;
 					Type ft = f.FieldType;
 					object value = null;
-					if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+					if (ft.IsArray && ft.GetArrayRank() == 1) value = Array.CreateInstance(ft.GetElementType(), 0); // Unity keeps no multi-dimensional array
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
 					else if (ft == typeof(string)) value = "";
 					else if (typeof(MonoBehaviour).IsAssignableFrom(ft))

@@ -47,6 +47,8 @@ namespace UnityEngine
 			set
 			{
 				if (ReferenceEquals(value, parentValue)) return;
+				// As in Unity, a transform is not put under itself or one of its children: nothing changes.
+				for (Transform t = value; !(t is null); t = t.parentValue) if (ReferenceEquals(t, this)) return;
 				Vector3 pos = position, scale = lossyScale;
 				Quaternion rot = rotation;
 				parentValue?.children.Remove(this);

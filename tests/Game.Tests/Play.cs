@@ -26,6 +26,9 @@ public static class Play
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		EngineHost.Language = SystemLanguage.English;
 		IM.startsIn = IM.StartPoint.Menu;
+		MainMenu.Echo = false;
+		LocalizationManager.ResetDefault();
+		TournamentControl.lastTournament = null;
 	}
 
 	/// <summary>From the host's start (the logos) until the menu scene runs.</summary>

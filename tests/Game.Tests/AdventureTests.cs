@@ -1,0 +1,101 @@
+// The adventure: the tournament list and the circuit frames of a tournament (TournamentControl, Swipe,
+// TournamentFrame), reached as a race leaves the menu: startsIn = Tournament opens the last tournament.
+using UnityEngine;
+using Xunit;
+
+public class AdventureTests
+{
+	/// <summary>The menu loaded again as a race in the tournament returns to it.</summary>
+	static TournamentControl BackFromRace(TournamentMode.TournamentDesc tournament)
+	{
+		TournamentControl.lastTournament = tournament;
+		GM.inTournament = true;
+		IM.startsIn = IM.StartPoint.Tournament;
+		EngineHost.LoadScene("InteractiveInterface");
+		EngineHost.StepSeconds(1);
+		return Play.One<TournamentControl>();
+	}
+
+	/// <summary>A drag on the swipe area by dx pixels.</summary>
+	static void Drag(Component area, float dx)
+	{
+		Camera cam = Camera.main;
+		Vector3 old = area.transform.position;
+		area.transform.position = cam.transform.position + cam.transform.forward * 2f;
+		Vector3 from = cam.WorldToScreenPoint(area.transform.position);
+		EngineHost.SetMouse(from, true);
+		EngineHost.Step(2);
+		for (int i = 1; i <= 5; i++)
+		{
+			EngineHost.SetMouse(from + new Vector3(dx * i / 5, 0, 0), i < 5);
+			EngineHost.Step(2);
+		}
+		area.transform.position = old;
+		EngineHost.StepSeconds(1);
+	}
+
+	[Fact]
+	public void StarsShownForATournamentFollowItsSavedBestPlaces()
+	{
+		Play.StartToMenu();
+		TournamentMode.TournamentDesc training = Play.One<TournamentMode>().tournaments[0];
+		// Best places: 1st on the first circuit, 2nd on the second, the third never raced.
+		GhostPrefs.SetInt(training.name + training.circuits[0].name + "P", 0);
+		GhostPrefs.SetInt(training.name + training.circuits[1].name + "P", 1);
+		TournamentControl control = BackFromRace(training);
+
+		TournamentFrame.Frame[] frames = control.frame.frames;
+		Assert.True(frames[0].star1.enabled && frames[0].star2.enabled && frames[0].star3.enabled);
+		Assert.True(frames[1].star1.enabled && frames[1].star2.enabled && !frames[1].star3.enabled);
+		Assert.False(frames[2].star1.enabled || frames[2].position.enabled);
+		Play.Tap(Play.One<OptionsController>().Return);
+		Assert.Equal("5/9", control.tournamentStars.text);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ARaceStartCostsOneEnergyAndWithNoneOpensTheEnergyOffer()
+	{
+		Play.StartToMenu();
+		TournamentMode.TournamentDesc training = Play.One<TournamentMode>().tournaments[0];
+		HealthMoto.SaveHealth(0);
+		TournamentFrame.Frame circuit = BackFromRace(training).frame.frames[1];
+		EnergyPopUp offer = Play.One<EnergyPopUp>();
+
+		Play.Tap(circuit.buttonFrame);
+		Assert.True(offer.gameObject.activeSelf);
+		Assert.Equal("InteractiveInterface", Application.loadedLevelName);
+		Play.Tap(offer.btnRepair);
+		Assert.Equal(HealthMoto.MaxHealth, HealthMoto.health);
+		Assert.Equal("0000040", IM.Manager.diamonds.text);
+
+		Play.Tap(circuit.buttonFrame);
+		Assert.Equal(HealthMoto.MaxHealth - 1, HealthMoto.health);
+		Play.Until(() => Application.loadedLevelName == "LoadCircuit", 5);
+		Assert.Equal(training.circuits[1].name, LoadCircuit.levelName);
+		EngineHost.StepSeconds(3); Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void BuyingALockedTournamentWithEnoughDiamondsUnlocksIt()
+	{
+		Play.StartToMenu();
+		TournamentControl control = BackFromRace(Play.One<TournamentMode>().tournaments[0]);
+		Play.Tap(Play.One<OptionsController>().Return);
+		// The next tournament needs stars that the player has not won.
+		Drag(Play.One<SwipeControl>().mouseColl, -Screen.width / 3f);
+		Transform card = Play.One<Swipe>().objs[1];
+		Assert.True(card.FindChild("Locked").gameObject.activeSelf);
+
+		Play.Tap(control.SwipeCol);
+		BuyAdventure offer = Play.One<BuyAdventure>();
+		Assert.True(offer.gameObject.activeSelf);
+		Play.Tap(offer.btnBuy);
+		EngineHost.StepSeconds(3);
+		Assert.Equal(50 - control.unlockPrice, Money.GameDiamonds);
+		Assert.False(card.FindChild("Locked").gameObject.activeSelf);
+		Play.Tap(control.SwipeCol);
+		Assert.Same(Play.One<TournamentMode>().tournaments[1], TournamentControl.lastTournament);
+		Assert.Empty(EngineHost.Errors);
+	}
+}
