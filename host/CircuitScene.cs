@@ -3,6 +3,7 @@
 // main path (MainPath), the item segments and the ground. The track is a circle run clockwise from the
 // start line at the origin, heading +z there; the grid lies behind the line.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,6 +12,7 @@ public static partial class Scenes
 	const int CheckPointCount = 8, PathPoints = 32, Cars = 6;
 	/// <summary>Where the interface lies, away from the track, so the pointer's rays meet only the HUD.</summary>
 	static readonly Vector3 HudPlace = new Vector3(0, 500, 0);
+	static readonly Type[] Box = { typeof(Renderer), typeof(Collider) };
 
 	static void Circuit()
 	{
@@ -20,7 +22,7 @@ public static partial class Scenes
 		gui.transform.position = HudPlace + new Vector3(0, 0, -10);
 		Add<MouseUpdate>("MouseUpdate").useLayers = -1;
 
-		var ground = Obj("Ground", null, typeof(Renderer), typeof(Collider)).transform;
+		var ground = Obj("Ground", null, Box).transform;
 		ground.position = new Vector3(TrackRadius, -0.5f, 0);
 		ground.localScale = new Vector3(8 * TrackRadius, 1, 8 * TrackRadius);
 
@@ -45,10 +47,10 @@ public static partial class Scenes
 		var segments = Add<SegmentManager>("SegmentManager");
 		segments.segmentCoins = new[] { Definition("Coins", "Coin", "C", 8) };
 		segments.segmentPower = new[] { Definition("PowerUps", "PowerUpBox", "PU", 4, typeof(PowerUpIten)) };
-		for (int i = 1; i < 4; i++)
+		for (int i = 1; i <= 12; i++)
 		{
 			var seg = Add<ItenSegment>("Segment" + i, segments.transform);
-			OnTrack(seg.transform, i / 4f);
+			OnTrack(seg.transform, i / 13f);
 			seg.distX = 4;
 			seg.distZ = 16;
 		}
@@ -87,8 +89,8 @@ public static partial class Scenes
 		Moto("BasicMoto", go.transform);
 	}
 
-	/// <summary>GameplayManager's prefabs and images: the power-ups (0 the turbo that TurboButton fires), the
-	/// diamond, and the place images.</summary>
+	/// <summary>GameplayManager's prefabs and images: the power-ups, the diamond and the place images. TurboButton
+	/// fires power-up 0; the sources hold no effect that sets EffectDescriptor.turbo, so it is a plain one.</summary>
 	static void GameplayData(GameplayManager gm)
 	{
 		var prefabs = Obj("Prefabs").transform;
@@ -108,14 +110,14 @@ public static partial class Scenes
 		gm.powerUpsImages = new Texture[kinds.Length];
 		for (int i = 0; i < kinds.Length; i++)
 		{
-			var pu = Obj(kinds[i][0].Name, prefabs, More(kinds[i], typeof(Renderer), typeof(Collider)));
+			var pu = Obj(kinds[i][0].Name, prefabs, kinds[i].Concat(Box).ToArray());
 			if (pu.GetComponent<PowerUpGround>() != null) pu.tag = "PUA";
 			gm.powerUps[i] = pu;
 			gm.powerUpsImages[i] = EngineHost.Texture("PowerUp" + i);
 		}
 		gm.powerUps[7].GetComponent<Rigidbody>().isKinematic = true;
 		Set(gm.powerUps[7].GetComponent<RandomGround>(), "activate", new[] { gm.powerUps[2], gm.powerUps[3], gm.powerUps[4] });
-		gm.diamond = Obj("diamond_FC", prefabs, typeof(Renderer), typeof(Collider));
+		gm.diamond = Obj("diamond_FC", prefabs, Box);
 		gm.diamond.tag = "D";
 		gm.positions = new Texture[Cars];
 		for (int i = 0; i < Cars; i++) gm.positions[i] = EngineHost.Texture("Position" + i);
@@ -128,50 +130,43 @@ public static partial class Scenes
 		def.transform.position = new Vector3(0, -100, 0);
 		for (int i = 0; i < count; i++)
 		{
-			var it = Obj(item, def.transform, More(more, typeof(Renderer), typeof(Collider)));
+			var it = Obj(item, def.transform, Box.Concat(more).ToArray());
 			it.tag = tag;
 			it.transform.localPosition = new Vector3(i % 2 == 0 ? -0.5f : 0.5f, 0, i * 2 - count + 0.5f);
 		}
 		return def;
 	}
 
-	/// <summary>GUIManager and the HUD, in front of the interface camera.</summary>
+	/// <summary>GUIManager with the pause menu and the steering wheel that it refers to, and the HUD, in front of
+	/// the interface camera. The HUD parts are not root objects, so the scene references to a button or a slide
+	/// (BasicButton, ShowAndHideAnim) get their own blank ones.</summary>
 	static void Hud(Camera gui)
 	{
-		T Part<T>(string name, params Type[] more) where T : Component
-		{
-			var go = Obj(name, null, More(more, typeof(T)));
-			go.transform.position = HudPlace;
-			return go.GetComponent<T>();
-		}
-		BasicButton[] Button(string name, Transform parent) { return new[] { Obj(name, parent, typeof(BasicButton), typeof(Renderer), typeof(Collider)).GetComponent<BasicButton>() }; }
-		Part<GUIManager>("GUIManager");
-		Part<PauseMenu>("PauseMenu");
-		Part<PopupInGame>("PopupInGame", typeof(ShowAndHideAnim));
-		Part<WheelRound>("WheelRound", typeof(Renderer)).guiCam = gui;
-		var pause = Part<PauseButton>("PauseButton", typeof(Renderer), typeof(Collider), typeof(BasicButton), typeof(ShowAndHideAnim));
+		var manager = Add<GUIManager>("GUIManager");
+		manager.transform.position = HudPlace;
+		Add<PauseMenu>("PauseMenu").transform.position = HudPlace;
+		var wheel = Obj("WheelRound", null, typeof(WheelRound), typeof(Renderer)).GetComponent<WheelRound>();
+		wheel.transform.position = HudPlace;
+		wheel.guiCam = gui;
+		var hud = Obj("HUD").transform;
+		hud.position = HudPlace;
+		T Part<T>(params Type[] more) where T : Component { return Obj(typeof(T).Name, hud, more.Prepend(typeof(T)).ToArray()).GetComponent<T>(); }
+		Set(manager, "popup", Part<PopupInGame>(typeof(ShowAndHideAnim)));
+		var pause = Part<PauseButton>(typeof(Renderer), typeof(Collider), typeof(BasicButton), typeof(ShowAndHideAnim));
 		pause.anim = pause.GetComponent<ShowAndHideAnim>();
-		Part<LapCounter>("LapCounter");
-		Part<LapsCounter>("LapsCounter");
-		Part<PositionCounter>("PositionCounter");
-		Part<PositionCounterImg>("PositionCounterImg", typeof(Renderer));
-		Set(Part<Chronometer>("Chronometer"), "text", new[] { Text("Time", null, "") });
-		Part<MoneyCounter>("MoneyCounter", typeof(ShowAndHideAnim));
-		Part<ButtonRespaw>("ButtonRespaw", typeof(ShowAndHideAnim));
-		var turbo = Part<TurboButton>("TurboButton");
-		Set(turbo, "button", Button("Turbo", turbo.transform));
-		Set(turbo, "buttonBuy", Button("Buy", turbo.transform));
+		Part<LapCounter>();
+		Part<LapsCounter>();
+		Part<PositionCounter>();
+		Part<PositionCounterImg>(typeof(Renderer));
+		Set(Part<Chronometer>(), "text", new[] { Text("Time", hud, "") });
+		Part<MoneyCounter>(typeof(ShowAndHideAnim));
+		Part<ButtonRespaw>(typeof(ShowAndHideAnim));
+		var turbo = Part<TurboButton>();
+		Set(turbo, "button", new[] { Obj("Turbo", turbo.transform, typeof(BasicButton), typeof(Renderer), typeof(Collider)).GetComponent<BasicButton>() });
+		Set(turbo, "buttonBuy", new[] { Obj("Buy", turbo.transform, typeof(BasicButton), typeof(Collider)).GetComponent<BasicButton>() });
 		Set(turbo, "buypopup", new[] { Add<ShowAndHideAnim>("BuyPopup", turbo.transform) });
-		var powerUp = Part<PowerUpButton>("PowerUpButton", typeof(Renderer), typeof(Collider));
+		var powerUp = Part<PowerUpButton>(Box);
 		powerUp.cam = gui;
 		powerUp.powerUpIndex = 1;
-	}
-
-	static Type[] More(Type[] more, params Type[] first)
-	{
-		var all = new Type[first.Length + more.Length];
-		first.CopyTo(all, 0);
-		more.CopyTo(all, first.Length);
-		return all;
 	}
 }

@@ -139,7 +139,9 @@ public static partial class Scenes
 	static void MenuGarage(IM im)
 	{
 		var options = Made<OptionsController>();
-		options.ToRun = Obj("ToRun", options.transform, typeof(BasicButton), typeof(ShowAndHideAnim)).GetComponent<BasicButton>();
+		options.ToRun = Obj("ToRun", options.transform, typeof(Renderer), typeof(Collider), typeof(BasicButton), typeof(ShowAndHideAnim)).GetComponent<BasicButton>();
+		Text("text", options.ToRun.transform, "");
+		Text("textShadow", options.ToRun.transform, "");
 		// The cup mode's four panels, under one parent.
 		var cupMode = Obj("CupMode", options.transform).transform;
 		for (int i = 0; i < 4; i++) options.animCupMode.Add(Add<ShowAndHideAnim>("CupModePanel" + i, cupMode));
@@ -159,7 +161,7 @@ public static partial class Scenes
 		{
 			var holder = Obj(name + "Holder", options.transform).transform;
 			Obj("ButtonColor", holder, typeof(Renderer));
-			var button = Add<BasicButton>(name, holder);
+			var button = Obj(name, holder, typeof(Renderer), typeof(Collider), typeof(BasicButton)).GetComponent<BasicButton>();
 			Text("Price", button.transform, "");
 			Set(upgrade, name, button.transform);
 			Set(options, name, button);

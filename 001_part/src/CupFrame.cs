@@ -139,9 +139,8 @@ public class CupFrame : MonoBehaviour
 			PriceToPlay.transform.parent.gameObject.SetActive(false);
 		}
 
-		// These handlers are added, not replaced, so calling Setup twice makes one tap charge and
-		// start the race twice.
-		TrackButton.onClick += delegate {
+		// These handlers are set, not added, so calling Setup again (a new week) keeps one per tap.
+		TrackButton.onClick = delegate {
 			if (!CupsManager.CanPlayTournament)
 			{
 				return;
@@ -173,7 +172,7 @@ public class CupFrame : MonoBehaviour
 			}
 		};
 
-		btnCurrentWeek.onClick += delegate {
+		btnCurrentWeek.onClick = delegate {
 			btnCurrentWeek.collider.enabled = false;
 			btnLastWeek.collider.enabled = true;
 
@@ -187,7 +186,7 @@ public class CupFrame : MonoBehaviour
 			myLastRanking.gameObject.SetActive(false);
 		};
 
-		btnLastWeek.onClick += delegate {
+		btnLastWeek.onClick = delegate {
 			btnLastWeek.collider.enabled = false;
 			btnCurrentWeek.collider.enabled = true;
 

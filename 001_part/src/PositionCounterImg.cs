@@ -21,8 +21,7 @@ public class PositionCounterImg : MonoBehaviour
 		int p = GM.GetPosition(GM.mainCar);
 		if (lastPos != p)
 		{
-			// The clamp allows pos.Length, which is itself past the last index.
-			int grad = Mathf.Clamp(lastPos = p, 0, pos.Length);
+			int grad = Mathf.Clamp(lastPos = p, 0, pos.Length - 1);
 			renderer.material.mainTexture = pos[grad];
 
 			// Reset scale

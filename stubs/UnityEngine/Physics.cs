@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Camera, rays, box colliders, raycasts, rigidbodies, joints, collisions.
-// No collision solver: rigidbodies only integrate their velocity; the host and tests send the collision messages.
+// No collision solver: rigidbodies only integrate their velocity (a body on grounded wheels does not fall); the host
+// and tests send the collision messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -200,7 +201,8 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToArray(); // stable: on a tie the object made first comes first
 		}
 
-		// One fixed step: gravity and velocity for each non-kinematic body on an active object.
+		// One fixed step: gravity (unless wheels hold the body on the ground) and velocity for each non-kinematic body on an
+		// active object.
 		internal static void Integrate()
 		{
 			float dt = Time.fixedDeltaTime;

@@ -20,6 +20,9 @@ public static class Web
 	/// <summary>For tests and the host: while set, every call answers through its Fail action.</summary>
 	public static bool Offline;
 
+	/// <summary>For tests: the server's clock (a test may set it back to race in a past week).</summary>
+	public static Func<DateTime> Clock = () => DateTime.Now;
+
 	class Runner : MonoBehaviour
 	{
 		void Update()
@@ -49,7 +52,7 @@ public static class Web
 	/// <summary>The ranking of a week of this year (int.MinValue: the current one).</summary>
 	public static void GetRanking(int week)
 	{
-		DateTime now = DateTime.Now;
+		DateTime now = Clock();
 		int year = ISOWeek.GetYear(now);
 		if (week == int.MinValue) week = ISOWeek.GetWeekOfYear(now);
 		if (week < 1 || week > ISOWeek.GetWeeksInYear(year))
@@ -63,7 +66,7 @@ public static class Web
 	public static void SendScore(int serie, float time)
 	{
 		Reply(() => SendScoreSuccess, () => SendScoreFail, () => {
-			DateTime now = DateTime.Now;
+			DateTime now = Clock();
 			KeyValuePair<DateTime, int> key = new KeyValuePair<DateTime, int>(Monday(now), serie);
 			float old;
 			if (!best.TryGetValue(key, out old) || time < old) best[key] = time;
@@ -138,7 +141,7 @@ public static class Web
 	// The weeks before this one in which this player sent a time, with the series.
 	static IEnumerable<KeyValuePair<DateTime, int>> PastWeeks()
 	{
-		DateTime thisWeek = Monday(DateTime.Now);
+		DateTime thisWeek = Monday(Clock());
 		return best.Keys.Where(k => k.Key < thisWeek).OrderBy(k => k.Key).ThenBy(k => k.Value).ToList();
 	}
 

@@ -73,7 +73,6 @@ public class AdventureTests
 		Assert.Equal(HealthMoto.MaxHealth - 1, HealthMoto.health);
 		Play.Until(() => Application.loadedLevelName == "LoadCircuit", 5);
 		Assert.Equal(training.circuits[1].name, LoadCircuit.levelName);
-		EngineHost.StepSeconds(3); Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]

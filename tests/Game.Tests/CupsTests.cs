@@ -1,59 +1,98 @@
 using System;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class CupsTests
 {
-	readonly ITestOutputHelper output;
-	public CupsTests(ITestOutputHelper o) { output = o; }
-
-	void Dump(string s) { output.WriteLine(s); }
-
-	void Tree(Transform t, string ind)
+	/// <summary>The Cups button, then frames until the cups panel runs (the ranking has come).</summary>
+	static CupsManager EnterCups()
 	{
-		string comps = "";
-		foreach (var c in t.GetComponentsInChildren<Component>(true)) if (c.transform == t) comps += c.GetType().Name + ",";
-		Dump(ind + t.name + (t.gameObject.activeSelf ? "" : " [off]") + " " + comps);
-		for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), ind + "  ");
+		Play.Tap(Play.One<MainMenu>().CupButton);
+		Play.Until(() => GT.Game == GT.TypeGame.Cups && CupsManager.CanPlayTournament, 10);
+		EngineHost.StepSeconds(1);
+		return Play.One<CupsManager>();
 	}
 
 	[Fact]
-	public void Explore()
+	public void EnteringTheCupsOpensThePanelOnTheCurrentWeek()
 	{
 		Play.StartToMenu();
-		MainMenu menu = Play.One<MainMenu>();
-		Play.Tap(menu.CupButton);
-		EngineHost.StepSeconds(3);
-		CupsManager cups = Play.One<CupsManager>();
-		var f = typeof(CupsManager).GetField("currentWeek", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		var t = (TextMesh)typeof(CupsManager).GetField("provisionalTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cups);
-		Dump("canplay " + CupsManager.CanPlayTournament + " active " + cups.gameObject.activeInHierarchy + " game " + GT.Game + " week " + f.GetValue(cups) + " timer " + t.text);
-		OptionsController oc = Play.One<OptionsController>();
-		foreach (var a in oc.animCupMode) Dump("cupmode " + a.name + " " + a.transform.localPosition);
-		foreach (var fr in cups.Frames)
+		CryptoPlayerPrefs.SetInt("T0-PlayPriceDiamond", 3);
+		CupsManager cups = EnterCups();
+		DateTime now = DateTime.Now;
+		int week = ISOWeek.GetWeekOfYear(now);
+		// A new week: saved, announced, and the cups' weekly prefs are gone.
+		Assert.Equal(week, CryptoPlayerPrefs.GetInt("CurrentWeekTournaments", 0));
+		Assert.False(CryptoPlayerPrefs.HasKey("T0-PlayPriceDiamond"));
+		Assert.True(Play.One<HidePopUp>().iconTournament.activeSelf);
+		// The countdown to the week's finish (next Monday) and each cup's ranking (the three rivals).
+		string[] timer = GameObject.Find("ProvisionalTimer").GetComponent<TextMesh>().text.Split(':');
+		double hoursLeft = (ISOWeek.ToDateTime(ISOWeek.GetYear(now), week, DayOfWeek.Monday).AddDays(7) - now).TotalHours;
+		Assert.Equal(3, timer.Length);
+		Assert.InRange(int.Parse(timer[0]), hoursLeft - 1, hoursLeft + 1);
+		foreach (CupFrame frame in cups.Frames)
+			Assert.Equal(3, frame.transform.FindChild("MyRankingList").childCount);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void PayingACupEntryWithTooFewDiamondsStartsNoRace()
+	{
+		Play.StartToMenu();
+		EnterCups();
+		// After a race this week the cup is locked at its price; the menu comes back with 2 diamonds.
+		CryptoPlayerPrefs.SetInt("T0-PlayPriceDiamond", 5);
+		CryptoPlayerPrefs.SetInt("T0-Unlocked", 0);
+		GhostPrefs.SetInt("Diamonds", 2);
+		EngineHost.LoadScene("InteractiveInterface");
+		EngineHost.StepSeconds(1);
+		CupFrame frame = EnterCups().Frames[0];
+		Assert.True(frame.transform.FindChild("PriceBox").gameObject.activeSelf);
+		Play.Tap(frame.transform.FindChild("TrackButton").GetComponent<BasicButton>());
+		PopUpBasic popUp = Play.One<PopUpBasic>();
+		Assert.True(popUp.gameObject.activeSelf && popUp.iconNoDiamonds.enabled);
+		Assert.Equal("0000002", Play.One<IM>().diamonds.text);
+		Assert.Equal(0, CryptoPlayerPrefs.GetInt("T0-Unlocked", 1));
+		object state = typeof(OptionsController).GetField("ThisState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.One<OptionsController>());
+		Assert.Equal(OptionsController.CustomState.Cups, state);
+	}
+
+	[Fact]
+	public void AClaimedRewardAddsItsDiamonds()
+	{
+		Play.StartToMenu();
+		// Last week this player sent the best time of series 1: first place.
+		Web.Clock = () => DateTime.Now.AddDays(-7);
+		try { Web.SendScore(1, 60f); }
+		finally { Web.Clock = () => DateTime.Now; }
+		EnterCups();
+		CupFinish finish = Play.One<CupFinish>();
+		Play.Until(() => finish.gameObject.activeSelf, 5);
+		Play.Tap(finish.transform.FindChild("reclaimButton").GetComponent<BasicButton>());
+		Play.Until(() => Money.GameDiamonds != 50, 5);
+		Assert.Equal("0000150", Play.One<IM>().diamonds.text);
+		Assert.Equal(150, GhostPrefs.GetInt("Diamonds", 0));
+		Assert.Equal("100", Play.One<HidePopUp>().message.text);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void AFailingServerEndsInTheWebConnectionDialogWhoseRetryEntersTheCups()
+	{
+		Play.StartToMenu();
+		WebConnection dialog = Play.One<WebConnection>();
+		Web.Offline = true;
+		try
 		{
-			var list = (ScrollBox)typeof(CupFrame).GetField("myRankingList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fr);
-			var lst = (Transform)typeof(ScrollBox).GetField("list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list);
-			Dump("list " + lst.gameObject.activeInHierarchy + " n=" + lst.GetComponentsInChildren<RankingItem>(true).Length + " c=" + (lst.GetChild(0).GetComponent<RankingItem>() != null) + " " + lst.childCount + " " + lst.parent.name + " " + (lst.childCount > 0 ? lst.GetChild(0).name + lst.GetChild(0).gameObject.activeSelf : ""));
-			Dump(fr.name + " active " + fr.gameObject.activeInHierarchy + " rows " + list.GetComponentsInChildren<RankingItem>().Length + " pos " + fr.transform.localPosition);
+			Play.Tap(Play.One<MainMenu>().CupButton);
+			Play.Until(() => dialog.gameObject.activeSelf, 5);
+			Assert.False(CupsManager.CanPlayTournament);
 		}
-		Tree(cups.Frames[0].transform, "");
-		{
-			var sb = (ScrollBox)typeof(CupFrame).GetField("myRankingList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cups.Frames[0]);
-			var lst = (Transform)typeof(ScrollBox).GetField("list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sb);
-			Dump("sb children " + sb.transform.childCount + " same " + (lst.parent == sb.transform) + " lstparent active " + lst.parent.gameObject.activeInHierarchy + " parentparent " + (lst.parent.parent == null ? "null" : lst.parent.parent.name));
-		}
-		Dump("hidepopup " + Play.One<HidePopUp>().gameObject.activeSelf + " " + Play.One<HidePopUp>().message.text);
-		foreach (var e in EngineHost.Errors) Dump("ERR " + e);
-		// Tap track T0
-		var tb = (BasicButton)typeof(CupFrame).GetField("TrackButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cups.Frames[0]);
-		Play.Tap(tb);
-		var st = typeof(OptionsController).GetField("ThisState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		Dump("state " + st.GetValue(oc) + " id " + CupsManager.InfoTrack.id + " circuit " + CupsManager.InfoTrack.circuit);
-		for (int i = 0; i < 3; i++) { Play.Tap(oc.ToRun); Dump("state " + st.GetValue(oc) + " health " + HealthMoto.health); }
-		EngineHost.StepSeconds(3);
-		Dump("level " + Application.loadedLevelName + " levelName " + LoadCircuit.levelName);
-		foreach (var e in EngineHost.Errors) Dump("ERR " + e);
+		finally { Web.Offline = false; }
+		Play.Tap(dialog.btnRetry);
+		Play.Until(() => GT.Game == GT.TypeGame.Cups && CupsManager.CanPlayTournament, 10);
+		Assert.Empty(EngineHost.Errors);
 	}
 }

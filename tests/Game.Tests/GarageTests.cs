@@ -1,42 +1,84 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class GarageTests
 {
-	readonly ITestOutputHelper o;
-	public GarageTests(ITestOutputHelper o) { this.o = o; }
-
-	static CustomPart wheels0() { return Play.One<IM>().partsManager[0]; }
-	[Fact]
-	public void Explore()
+	/// <summary>From the menu into the garage (adventure), on to the given panel by Next, closing its hint.</summary>
+	static OptionsController Garage(int nexts)
 	{
 		Play.StartToMenu();
-		var menu = Play.One<MainMenu>();
 		var options = Play.One<OptionsController>();
-		foreach (Transform t in wheels0().transform) o.WriteLine("child " + t.name);
-		Play.Tap(menu.AdventureButton);
-		EngineHost.StepSeconds(2);
-		o.WriteLine("tm active " + Play.One<TutorialManager>().gameObject.activeSelf);
-		Play.Tap(options.ToRun);
-		EngineHost.StepSeconds(2);
-		o.WriteLine("tm active " + Play.One<TutorialManager>().gameObject.activeSelf + " partType " + CustomPart.PartType + " canI " + OptionsController.canInteractuate);
+		Play.Tap(Play.One<MainMenu>().AdventureButton);
+		for (int i = 0; i < nexts; i++) Play.Tap(options.ToRun);
 		Play.Tap(Play.One<TutorialManager>().btnClose);
-		EngineHost.StepSeconds(1);
-		CustomPart wheels = Play.One<IM>().partsManager[0];
+		return options;
+	}
+
+	/// <summary>Opens the wheels column and taps the price box of the wheel, then the popup's buy button.</summary>
+	static int BuyWheel(OptionsController options, string part)
+	{
 		Play.Tap(options.CustomWheels);
-		o.WriteLine("wheels active " + wheels.gameObject.activeInHierarchy);
-		foreach (Transform t in wheels.transform) if (t.name.Contains("_")) o.WriteLine(t.name + " coll " + t.collider.enabled + " box " + t.FindChild("PriceBoxItems").gameObject.activeSelf);
-		Transform item = wheels.transform.Cast<Transform>().First(t => t.name.Contains("WHL-008"));
-		o.WriteLine("tm " + Play.One<TutorialManager>().gameObject.activeSelf + " canI " + OptionsController.canInteractuate + " noI " + CustomPart.noInteractuate + " put " + CustomPart.canPutTheItem);
-		Play.Tap(item.FindChild("PriceBoxItems"));
-		o.WriteLine("coll " + Mouse.GetTouch.currentColl + " " + Mouse.GetTouch.distPosMag);
-		var buy = Play.One<BuyElement>();
-		o.WriteLine("buy active " + buy.gameObject.activeSelf);
-		Play.Tap(buy.BuyItemButton);
-		EngineHost.StepSeconds(3);
-		o.WriteLine("owned " + GhostPrefs.GetInt("WHL-008") + " wheels " + GhostPrefs.GetString("MyWheels") + " money " + Money.GameMoney + " buy " + buy.gameObject.activeSelf);
-		foreach (var e in EngineHost.Errors) o.WriteLine("ERR " + e);
+		EngineHost.StepSeconds(1.5f);
+		Transform item = Play.One<IM>().partsManager[0].transform.Cast<Transform>().First(t => t.name.Contains(part));
+		Transform box = item.FindChild("PriceBoxItems");
+		Play.Tap(box);
+		Play.Tap(Play.One<BuyElement>().BuyItemButton);
+		EngineHost.StepSeconds(2);
+		return int.Parse(box.FindChild("PriceTextChar").GetComponent<TextMesh>().text);
+	}
+
+	[Fact]
+	public void BuyingALockedPartOwnsEquipsAndSavesItForItsPrice()
+	{
+		var options = Garage(1);
+		int coins = Money.GameMoney;
+		int price = BuyWheel(options, "WHL-008");
+		Assert.Equal(1, GhostPrefs.GetInt("WHL-008"));
+		Assert.Equal("WHL-008", GhostPrefs.GetString("MyWheels"));
+		Assert.True(Play.One<IM>().basicMoto.FindChild("WHL-008").gameObject.activeSelf);
+		Assert.Equal(coins - price, Money.GameMoney);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void WithTooFewCoinsAPartBuyChangesNothing()
+	{
+		var options = Garage(1);
+		int coins = Money.GameMoney;
+		Assert.True(BuyWheel(options, "WHL-029") > coins);
+		Assert.True(Play.One<PopUpBasic>().iconNoMoney.enabled);
+		Assert.Equal(0, GhostPrefs.GetInt("WHL-029"));
+		Assert.Equal("WHL-001", GhostPrefs.GetString("MyWheels"));
+		Assert.Equal(coins, Money.GameMoney);
+	}
+
+	[Fact]
+	public void AnUpgradeRaisesTheLevelAndTheRaceSpeed()
+	{
+		var options = Garage(2);
+		Play.Tap(options.UpgradeSpeed);
+		EngineHost.StepSeconds(1);
+		Play.Tap(Play.One<BuyUpgrade>().BuyItemButton);
+		Assert.Equal(2, GhostPrefs.GetInt("Speed"));
+		EngineHost.LoadScene(Scenes.Circuits()[0]);
+		EngineHost.Step(2);
+		Assert.Equal(1f + BuyUpgrade.speedAdd / 2f, GM.mainPlayerProperties.speed, 5);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void SelectingAnOwnedCharacterSavesIt()
+	{
+		Garage(3);
+		Transform group = Play.One<CharracterSelection>().transform.FindChild("Group1");
+		// Jake is bought with diamonds first, so that two characters are owned.
+		Play.Tap(group.FindChild("Char_Jake"));
+		Play.Tap(Play.One<BuyCharracter>().BuyItemButton);
+		EngineHost.StepSeconds(2);
+		Assert.Equal("Jake", GhostPrefs.GetString("SelectedChar"));
+		Play.Tap(group.FindChild("Char_FlapJack"));
+		Assert.Equal("FlapJack", GhostPrefs.GetString("SelectedChar"));
+		Assert.Equal("FlapJack", RaceCharracterSelection.CharracterName);
 	}
 }
