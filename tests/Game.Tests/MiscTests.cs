@@ -67,6 +67,16 @@ public class MiscTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	[Fact]
+	public void ADeviceLanguageWithNoFileFallsBackToEnglish()
+	{
+		Play.Fresh();
+		EngineHost.Language = SystemLanguage.German;
+		EngineHost.LoadScene("LoadCircuitTutorial");
+		EngineHost.Step();
+		Assert.Equal("Pick up power-ups on the track and tap to use them.", TutorialText().text);
+	}
+
 	static TextMesh TutorialText()
 	{
 		return Array.Find(EngineHost.All<LocalizedText>(), t => t.id == "Tutorial07").GetComponent<TextMesh>();
