@@ -146,8 +146,12 @@ public static partial class Scenes
 		var cupMode = Obj("CupMode", options.transform).transform;
 		for (int i = 0; i < 4; i++) options.animCupMode.Add(Add<ShowAndHideAnim>("CupModePanel" + i, cupMode));
 		// The part, upgrade and character popups open from the garage; they are hidden until then.
-		Obj("BG", Made<BuyElement>().transform, typeof(Renderer));
-		Made<BuyElement>().gameObject.SetActive(false);
+		var buyElement = Made<BuyElement>();
+		Obj("BG", buyElement.transform, typeof(Renderer));
+		Text("Money", Obj("MyMoney", buyElement.transform).transform, "");
+		Text("Price", buyElement.transform, "");
+		Obj("ItemIMG", buyElement.transform, typeof(Renderer));
+		buyElement.gameObject.SetActive(false);
 		Made<BuyCharracter>().gameObject.SetActive(false);
 		var upgrade = Made<BuyUpgrade>();
 		Obj("BG", upgrade.transform, typeof(Renderer));
@@ -167,10 +171,6 @@ public static partial class Scenes
 			Set(options, name, button);
 		}
 		options.BuyPopUp = upgrade.gameObject;
-		var buyElement = Made<BuyElement>();
-		Text("Money", Obj("MyMoney", buyElement.transform).transform, "");
-		Text("Price", buyElement.transform, "");
-		Obj("ItemIMG", buyElement.transform, typeof(Renderer));
 		// The part columns: wheels, chassis, exhaust, each hidden until its button opens it.
 		string[][] lists = Lists();
 		im.partsManager = new[] { PartColumn("cntWheels", lists[2], im, options), PartColumn("cntChasis", lists[0], im, options),

@@ -29,6 +29,8 @@ public static class Play
 		MainMenu.Echo = false;
 		LocalizationManager.ResetDefault();
 		TournamentControl.lastTournament = null;
+		GT.Game = GT.TypeGame.Adventure;
+		CupsManager.InfoTrack = default;
 	}
 
 	/// <summary>From the host's start (the logos) until the menu scene runs.</summary>
