@@ -57,6 +57,7 @@ public static partial class Scenes
 		var diamonds = Add<SecondaryCoinPlacement>("Diamonds").transform;
 		for (int i = 0; i < 3; i++) OnTrack(Obj("D" + i, diamonds).transform, (i + 0.5f) / 3f);
 
+		CircuitEnd();
 		Hud(gui);
 	}
 
@@ -168,5 +169,51 @@ public static partial class Scenes
 		var powerUp = Part<PowerUpButton>(Box);
 		powerUp.cam = gui;
 		powerUp.powerUpIndex = 1;
+	}
+
+	/// <summary>The end of the race: the end screens with the Animator of their clips, each kept to its game mode
+	/// by GameTypeActivate, as GUIManager's screens are optional (the score screen in the adventure and the quick
+	/// race, the league screen in the cups). They are made before GUIManager, so the one that the mode leaves
+	/// out is gone (and has dropped its events) before GUIManager's Awake hides the screens. Then the cups'
+	/// ranking table, whose places give the points that the race start counts as 30 to 10 (the player 10, the
+	/// rivals 15-30), and the parental gate of the double coins/diamonds offer.</summary>
+	/// <summary>A clip whose events come one a second, from half a second in.</summary>
+	static void ClipEvents(Animator animator, params string[] methods)
+	{
+		for (int i = 0; i < methods.Length; i++) EngineHost.AddAnimationEvent(animator, 0.5f + i, methods[i]);
+	}
+
+	static void CircuitEnd()
+	{
+		T Screen<T>(GameTypeFilter mode) where T : Component
+		{
+			var go = Obj(typeof(T).Name, null, typeof(GameTypeActivate), typeof(T), typeof(Animator));
+			go.transform.position = HudPlace;
+			go.GetComponent<GameTypeActivate>().gameType = mode;
+			T screen = go.GetComponent<T>();
+			Set(screen, "coins", new[] { Text("Coins", go.transform, "") });
+			Set(screen, "diamonds", new[] { Text("Diamonds", go.transform, "") });
+			return screen;
+		}
+		var score = Screen<EndGameGUI>(GameTypeFilter.Adventure);
+		Set(score, "finalTime", new[] { Text("Time", score.transform, "") });
+		var league = Screen<EndLeagueGUI>(GameTypeFilter.Cup);
+		// The events of the screens' clips: the counts start one after another, then the clip stops.
+		ClipEvents(score.GetComponent<Animator>(), "StartTimerCount", "StartCoinCount", "StartDiamondCount", "ShowStars", "StopAnimator");
+		ClipEvents(league.GetComponent<Animator>(), "StartPointsCount", "StartCoinCount", "StartDiamondCount", "StopAnimator");
+
+		var ranking = Add<RankingGUI>("RankingGUI");
+		ranking.transform.position = HudPlace;
+		var table = Obj("Table", ranking.transform).transform;
+		var badge = Obj("Badge", ranking.transform).transform;
+		Set(ranking, "table", table.gameObject);
+		Set(ranking, "badge", badge.gameObject);
+		Set(ranking, "badgePoints", new[] { Text("Time", badge, ""), Text("TimeShadow", badge, "") });
+		var rows = new RankingUser[5];
+		for (int i = 0; i < rows.Length; i++) rows[i] = Add<RankingUser>("Row" + i, table);
+		Set(ranking, "positions", rows);
+		Set(ranking, "points", new[] { 30, 25, 20, 15, 10 });
+
+		Add<ParentaslControlPopUpIngame>("ParentalControl").transform.position = HudPlace;
 	}
 }

@@ -90,14 +90,13 @@ public class RankingGUI : MonoBehaviour
 			// that have no display row.
 			c.properties.points += points[i];
 			CupsManager.SaveScore(charName, points[i]);
-			// Sends the same end time once for every car.
-			CupsManager.SendTime(GM.endTime);
 
 			if (i < positions.Length)
 			{
 				positions[i].Configue(c.properties.character, nameColor, time);
 			}
 		}
+		CupsManager.SendTime(GM.endTime);
 
 		float delay = 0.2f;
 

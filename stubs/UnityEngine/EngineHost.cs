@@ -91,6 +91,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		// An event of the animator's clip: the method is sent to its object at that time after the animator starts.
+		public static void AddAnimationEvent(Animator animator, float time, string method)
+		{
+			animator.events.Add(new KeyValuePair<float, string>(time, method));
+		}
+
 		public static void SendCollision(GameObject target, string message, object arg) { Runtime.SendMessage(target, message, arg); }
 
 		public static Collision MakeCollision(GameObject other, Vector3 relativeVelocity, Vector3 point, Vector3 normal)

@@ -183,6 +183,24 @@ namespace UnityEngine
 	{
 		internal readonly List<string> triggers = new List<string>();
 		public void SetTrigger(string name) { triggers.Add(name); }
+
+		// The events of the controller's clip, as the scene's animation asset held them (the host gives them):
+		// each method is sent to the object at its time after the animator was enabled, while it plays.
+		internal readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+		internal float played;
+
+		internal static void Play()
+		{
+			foreach (GameObject go in Runtime.objects.ToArray())
+				foreach (Component c in go.components.ToArray())
+					if (c is Animator a && a.events.Count > 0 && a.enabled && !a.destroyed && go.activeInHierarchy)
+					{
+						float before = a.played;
+						a.played += Time.deltaTime;
+						foreach (var e in a.events)
+							if (e.Key >= before && e.Key < a.played && a.enabled) Runtime.SendMessage(go, e.Value, null);
+					}
+		}
 	}
 
 	// ---- attributes ----

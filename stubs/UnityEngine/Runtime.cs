@@ -300,6 +300,7 @@ namespace UnityEngine
 			}
 			RunStarts();
 			ForEachLive("Update");
+			Animator.Play();
 			RunInvokes();
 			StepCoroutines(false);
 			ForEachLive("LateUpdate");

@@ -72,6 +72,30 @@ public static class Play
 		EngineHost.StepSeconds(0.5f);
 	}
 
+	/// <summary>From the menu's Quick race button until the countdown is over.</summary>
+	public static void QuickRace()
+	{
+		StartToMenu();
+		Tap(One<MainMenu>().QuickRaceButton);
+		Until(() => GM.startTime > 0, 20);
+		EngineHost.StepSeconds(1); // the HUD slides in
+	}
+
+	/// <summary>The player's car driven into the checkpoint (the stand-in sends no triggers by itself).</summary>
+	public static void Pass(Collider checkPoint)
+	{
+		GM.mainCar.transform.position = checkPoint.transform.position;
+		EngineHost.SendCollision(GM.mainCar.gameObject, "OnTriggerEnter", checkPoint);
+		EngineHost.Step();
+	}
+
+	/// <summary>The player's car through every lap's checkpoints; its next pass of the line ends the race.</summary>
+	public static void Laps()
+	{
+		for (int lap = 0; lap < GM.laps; lap++)
+			foreach (Collider cp in GM.checkPoints) Pass(cp);
+	}
+
 	public static T One<T>() where T : Component
 	{
 		T[] all = EngineHost.All<T>();

@@ -5,27 +5,10 @@ using Xunit;
 
 public class RaceTests
 {
-	/// <summary>From the menu's Quick race button until the countdown is over.</summary>
-	static void QuickRace()
-	{
-		Play.StartToMenu();
-		Play.Tap(Play.One<MainMenu>().QuickRaceButton);
-		Play.Until(() => GM.startTime > 0, 20);
-		EngineHost.StepSeconds(1); // the HUD slides in
-	}
-
-	/// <summary>The player's car driven into the checkpoint (the stand-in sends no triggers by itself).</summary>
-	static void Pass(Collider checkPoint)
-	{
-		GM.mainCar.transform.position = checkPoint.transform.position;
-		EngineHost.SendCollision(GM.mainCar.gameObject, "OnTriggerEnter", checkPoint);
-		EngineHost.Step();
-	}
-
 	[Fact]
 	public void QuickRaceLoadsACircuitOfTheListWithSixCarsOnTheGrid()
 	{
-		QuickRace();
+		Play.QuickRace();
 		Assert.Contains(Application.loadedLevelName, Scenes.Circuits());
 		Assert.Equal(6, GM.cars.Length);
 		Assert.Equal(Enumerable.Range(0, 6), GM.cars.Select(c => c.properties.position));
@@ -39,15 +22,14 @@ public class RaceTests
 	[Fact]
 	public void DrivingThroughTheCheckpointsOfEveryLapEndsTheRaceWithPlacesForAllCars()
 	{
-		QuickRace();
+		Play.QuickRace();
 		bool ended = false;
 		GM.EndRace += () => ended = true;
-		for (int lap = 0; lap < GM.laps; lap++)
-			foreach (Collider cp in GM.checkPoints) Pass(cp);
+		Play.Laps();
 		EngineHost.StepSeconds(0.5f);
 		Assert.Equal(GM.laps.ToString(), Play.One<LapCounter>().GetComponent<TextMesh>().text);
 		Assert.False(ended);
-		Pass(GM.checkPoints[0]);
+		Play.Pass(GM.checkPoints[0]);
 		Assert.True(ended);
 		Assert.All(GM.cars, c => Assert.True(c.finishedRace));
 		Assert.Equal(Enumerable.Range(0, 6), GM.cars.Select(c => c.properties.lastRacePos).OrderBy(p => p));
@@ -58,8 +40,8 @@ public class RaceTests
 	[Fact]
 	public void ACoinPickupAddsToTheSavedCoins()
 	{
-		QuickRace();
-		Pass(GM.checkPoints[0]); // the first lap lays the coins on the track
+		Play.QuickRace();
+		Play.Pass(GM.checkPoints[0]); // the first lap lays the coins on the track
 		Collider coin = EngineHost.All<Collider>().First(c => c.tag == "C" && c.transform.parent.GetComponent<ItenSegment>() != null);
 		int coins = Money.GameMoney;
 		EngineHost.SendCollision(GM.mainCar.gameObject, "OnTriggerEnter", coin);
@@ -72,7 +54,7 @@ public class RaceTests
 	[Fact]
 	public void ThePauseMenusRetryReloadsTheSameCircuit()
 	{
-		QuickRace();
+		Play.QuickRace();
 		string circuit = Application.loadedLevelName;
 		var loads = new List<string>();
 		EngineHost.SceneLoaded += loads.Add;
