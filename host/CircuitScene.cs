@@ -155,6 +155,10 @@ public static partial class Scenes
 		Set(manager, "popup", Part<PopupInGame>(typeof(ShowAndHideAnim)));
 		var pause = Part<PauseButton>(typeof(Renderer), typeof(Collider), typeof(BasicButton), typeof(ShowAndHideAnim));
 		pause.anim = pause.GetComponent<ShowAndHideAnim>();
+		// The tutorial circuit's pop-ups (their back and close button are its own blank ones) turn the pause button off.
+		Part<TutorialGame>().pauseCollider = pause.collider;
+		// The lever's tutorial, which GUIManager shows once after a race.
+		Set(manager, "retardedTutorial", Part<RetardedsTutorial>(typeof(Animator)).gameObject);
 		Part<LapCounter>();
 		Part<LapsCounter>();
 		Part<PositionCounter>();

@@ -71,4 +71,29 @@ public class RaceTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void ATutorialCircuitsFirstPopUpSlowsTheGameUntilATapOnItsCloseButton()
+	{
+		// The Training Cup's first circuit, as the player opens it: the tutorial scene, then the race.
+		Play.StartToMenu();
+		Play.Tap(Play.One<MainMenu>().AdventureButton);
+		TournamentControl control = Play.One<TournamentControl>();
+		Play.Tap(control.SwipeCol);
+		Play.Tap(control.frame.frames[0].buttonFrame);
+		Play.Until(() => Application.loadedLevelName == "LoadCircuitTutorial", 5);
+		Play.Tap(Play.One<TutorialScene>().button);
+		Play.Until(() => GM.startTime > 0, 20);
+		TutorialGame tutorial = Play.One<TutorialGame>();
+		Collider pause = Play.One<PauseButton>().collider;
+		Assert.True(tutorial.tutorialTouch.activeSelf);
+		Assert.Equal(0.01f, Time.timeScale);
+		Assert.False(pause.enabled);
+
+		Play.Tap(tutorial.closeButton);
+		Assert.False(tutorial.tutorialTouch.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(pause.enabled);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
