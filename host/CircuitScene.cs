@@ -158,7 +158,10 @@ public static partial class Scenes
 		// The tutorial circuit's pop-ups (their back and close button are its own blank ones) turn the pause button off.
 		Part<TutorialGame>().pauseCollider = pause.collider;
 		// The lever's tutorial, which GUIManager shows once after a race.
-		Set(manager, "retardedTutorial", Part<RetardedsTutorial>(typeof(Animator)).gameObject);
+		var retarded = Part<RetardedsTutorial>(typeof(Animator));
+		Set(manager, "retardedTutorial", retarded.gameObject);
+		// Its exit clip ends by hiding the panel.
+		EngineHost.AddAnimationEvent(retarded.GetComponent<Animator>(), "Exit", 0.5f, "Disable");
 		Part<LapCounter>();
 		Part<LapsCounter>();
 		Part<PositionCounter>();
@@ -184,7 +187,7 @@ public static partial class Scenes
 	/// <summary>A clip whose events come one a second, from half a second in.</summary>
 	static void ClipEvents(Animator animator, params string[] methods)
 	{
-		for (int i = 0; i < methods.Length; i++) EngineHost.AddAnimationEvent(animator, 0.5f + i, methods[i]);
+		for (int i = 0; i < methods.Length; i++) EngineHost.AddAnimationEvent(animator, null, 0.5f + i, methods[i]);
 	}
 
 	static void CircuitEnd()

@@ -91,10 +91,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		// An event of the animator's clip: the method is sent to its object at that time after the animator starts.
-		public static void AddAnimationEvent(Animator animator, float time, string method)
+		// An event of one of the animator's clips (the trigger's, or null: the one it plays when enabled): the
+		// method is sent to its object at that time after the clip starts.
+		public static void AddAnimationEvent(Animator animator, string trigger, float time, string method)
 		{
 			animator.events.Add(new KeyValuePair<float, string>(time, method));
+			animator.eventClips.Add(trigger);
 		}
 
 		public static void SendCollision(GameObject target, string message, object arg) { Runtime.SendMessage(target, message, arg); }

@@ -182,11 +182,14 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		internal readonly List<string> triggers = new List<string>();
-		public void SetTrigger(string name) { triggers.Add(name); }
+		public void SetTrigger(string name) { triggers.Add(name); clip = name; played = 0; }
 
-		// The events of the controller's clip, as the scene's animation asset held them (the host gives them):
-		// each method is sent to the object at its time after the animator was enabled, while it plays.
+		// The events of the controller's clips, as the scene's animation asset held them (the host gives them):
+		// the clip of a trigger plays from SetTrigger, the default one (null) from enabling, and each event's
+		// method is sent to the object at its time, while the clip plays.
 		internal readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
+		internal readonly List<string> eventClips = new List<string>();
+		internal string clip;
 		internal float played;
 
 		internal static void Play()
@@ -197,8 +200,9 @@ namespace UnityEngine
 					{
 						float before = a.played;
 						a.played += Time.deltaTime;
-						foreach (var e in a.events)
-							if (e.Key >= before && e.Key < a.played && a.enabled) Runtime.SendMessage(go, e.Value, null);
+						for (int i = 0; i < a.events.Count; i++)
+							if (a.eventClips[i] == a.clip && a.events[i].Key >= before && a.events[i].Key < a.played && a.enabled)
+								Runtime.SendMessage(go, a.events[i].Value, null);
 					}
 		}
 	}

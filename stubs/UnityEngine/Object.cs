@@ -162,7 +162,7 @@ namespace UnityEngine
 				if (enabledValue == value) return;
 				enabledValue = value;
 				if (this is MonoBehaviour mb) Runtime.Refresh(mb);
-				else if (this is Animator a && value) a.played = 0; // enabled again, it plays from the start
+				else if (this is Animator a && value) { a.clip = null; a.played = 0; } // enabled again, it plays its default clip
 			}
 		}
 	}
