@@ -178,18 +178,18 @@ public static partial class Scenes
 		powerUp.powerUpIndex = 1;
 	}
 
-	/// <summary>The end of the race: the end screens with the Animator of their clips, each kept to its game mode
-	/// by GameTypeActivate, as GUIManager's screens are optional (the score screen in the adventure and the quick
-	/// race, the league screen in the cups). They are made before GUIManager, so the one that the mode leaves
-	/// out is gone (and has dropped its events) before GUIManager's Awake hides the screens. Then the cups'
-	/// ranking table, whose places give the points that the race start counts as 30 to 10 (the player 10, the
-	/// rivals 15-30), and the parental gate of the double coins/diamonds offer.</summary>
 	/// <summary>A clip whose events come one a second, from half a second in.</summary>
 	static void ClipEvents(Animator animator, params string[] methods)
 	{
 		for (int i = 0; i < methods.Length; i++) EngineHost.AddAnimationEvent(animator, null, 0.5f + i, methods[i]);
 	}
 
+	/// <summary>The end of the race: the end screens with the Animator of their clips, each kept to its game mode
+	/// by GameTypeActivate, as GUIManager's screens are optional (the score screen in the adventure and the quick
+	/// race, the league screen in the cups). They are made before GUIManager, so the one that the mode leaves
+	/// out is gone (and has dropped its events) before GUIManager's Awake hides the screens. Then the cups'
+	/// ranking table, whose places give the points that the race start counts as 30 to 10 (the player 10, the
+	/// rivals 15-30), and the parental gate of the double coins/diamonds offer.</summary>
 	static void CircuitEnd()
 	{
 		T Screen<T>(GameTypeFilter mode) where T : Component

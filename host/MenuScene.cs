@@ -7,9 +7,12 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>The part ids and character names of Resources/List, as VehicleManager reads them.</summary>
+	static string[][] lists;
+
+	/// <summary>The part ids and character names of Resources/List, as VehicleManager reads them (read once).</summary>
 	static string[][] Lists()
 	{
+		if (lists != null) return lists;
 		var sections = new List<string[]>();
 		var current = new List<string>();
 		foreach (string line in System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "List.txt")))
@@ -18,7 +21,7 @@ public static partial class Scenes
 			else if (line.Length > 0) current.Add(line);
 		}
 		sections.Add(current.ToArray());
-		return sections.ToArray();
+		return lists = sections.ToArray();
 	}
 
 	/// <summary>The submenus of the menu scene being built, by type.</summary>
@@ -331,12 +334,7 @@ public static partial class Scenes
 		swipe.swipeCtrl.mouseColl = Add<Collider>("SwipeArea", control.transform);
 		control.SwipeCol = Obj("SwipeCol", control.transform, typeof(BasicButton), typeof(Collider)).GetComponent<BasicButton>();
 		// The place badges, 1st to 6th.
-		control.positions = new Texture[6];
-		for (int i = 0; i < control.positions.Length; i++)
-		{
-			control.positions[i] = (Texture)Activator.CreateInstance(typeof(Texture2D), true);
-			control.positions[i].name = "Place" + (i + 1);
-		}
+		control.positions = Textures("Place1", "Place2", "Place3", "Place4", "Place5", "Place6");
 		// The opened tournament's circuit frames: each button holds the picture, the place badge and three stars.
 		var frames = Obj("TournamentFrame", control.transform, typeof(TournamentFrame), typeof(ShowAndHideAnim)).GetComponent<TournamentFrame>();
 		frames.frames = new TournamentFrame.Frame[3];

@@ -1,7 +1,7 @@
 // Stands in for GoogleIAB, GoogleIABManager, GooglePurchase and GoogleSkuInfo, the billing service's
 // plugin. It answers unpaid: the inventory holds no purchase and knows no product prices, and
 // purchaseProduct fails. Nothing in the game, a host or a setting makes it pay; only a test's own
-// call (the two members marked test-only) may. Answers are raised at once, during the call.
+// call (the member marked test-only) may. Answers are raised at once, during the call.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,9 +42,6 @@ public static class GoogleIAB
 
 	static bool payNext;
 
-	/// <summary>TEST ONLY: products a test says the player already owns; queryInventory lists them (for restore).</summary>
-	public static readonly List<string> OwnedForTest = new List<string>();
-
 	/// <summary>TEST ONLY: the next purchaseProduct, and only that one, succeeds.</summary>
 	public static void PayNextPurchaseForTest() { payNext = true; }
 
@@ -55,9 +52,7 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		List<GooglePurchase> owned = new List<GooglePurchase>();
-		foreach (string sku in OwnedForTest) owned.Add(new GooglePurchase { productId = sku, purchaseToken = Guid.NewGuid().ToString("N") });
-		GoogleIABManager.QueryInventorySucceeded(owned, new List<GoogleSkuInfo>());
+		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
 	}
 
 	public static void purchaseProduct(string sku, string developerPayload)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): EngineHost is NOT part of Unity's surface. It is the one addition,
 // the handle through which the host program and the tests do the engine's part: register scene builders, load a
-// scene, step frames, set input, screen, language and data folder, and read the errors caught in script messages.
+// scene, step frames, set input, language and data folder, and read the errors caught in script messages.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,8 +52,6 @@ namespace UnityEngine
 		}
 
 		public static SystemLanguage Language { get; set; } = SystemLanguage.English;
-		public static int ScreenWidth { get { return Screen.widthValue; } set { Screen.widthValue = value; } }
-		public static int ScreenHeight { get { return Screen.heightValue; } set { Screen.heightValue = value; } }
 
 		public static event Action<string> SceneLoaded;
 		internal static void RaiseSceneLoaded(string name) { SceneLoaded?.Invoke(name); }

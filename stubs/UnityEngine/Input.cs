@@ -7,8 +7,6 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum DeviceOrientation { Unknown }
-
 	public struct Touch
 	{
 		internal int fingerIdValue;

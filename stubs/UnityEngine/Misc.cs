@@ -181,8 +181,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		internal readonly List<string> triggers = new List<string>();
-		public void SetTrigger(string name) { triggers.Add(name); clip = name; played = 0; }
+		public void SetTrigger(string name) { clip = name; played = 0; }
 
 		// The events of the controller's clips, as the scene's animation asset held them (the host gives them):
 		// the clip of a trigger plays from SetTrigger, the default one (null) from enabling, and each event's

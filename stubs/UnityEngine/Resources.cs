@@ -16,10 +16,10 @@ namespace UnityEngine
 		// a blank prefab (a unit box, with the children the file names); nothing found, or a kind that does not fit the type asked, gives null.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			string key = path + "|" + systemTypeInstance.FullName;
+			if (loaded.TryGetValue(key, out Object cached) && !cached.destroyed) return cached;
 			string file = Find(path);
 			if (file == null) return null;
-			string key = file + "|" + systemTypeInstance.FullName;
-			if (loaded.TryGetValue(key, out Object cached) && !cached.destroyed) return cached;
 			string ext = Path.GetExtension(file).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(file);
 			Object asset;
 			if (Array.IndexOf(textExt, ext) >= 0) asset = new TextAsset { text = File.ReadAllText(file) };

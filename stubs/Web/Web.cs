@@ -17,7 +17,7 @@ public static class Web
 		SendScoreSuccess, SendScoreFail, ReclaimRewardSuccess, ReclaimRewardFail,
 		RankingTrophiesSuccess, RankingTrophiesFail, GetTrophiesSuccess, GetTrophiesFail;
 
-	/// <summary>For tests and the host: while set, every call answers through its Fail action.</summary>
+	/// <summary>For tests: while set, every call answers through its Fail action.</summary>
 	public static bool Offline;
 
 	/// <summary>For tests: the server's clock (a test may set it back to race in a past week).</summary>

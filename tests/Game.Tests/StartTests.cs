@@ -29,4 +29,15 @@ public class StartTests
 		Assert.Equal(config.handlerA.position, config.handler.transform.position);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	[Fact]
+	public void EscapeOnTheMenuQuitsTheGame()
+	{
+		Play.StartToMenu();
+		Assert.False(EngineHost.QuitRequested);
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.Step();
+		EngineHost.SetKey(KeyCode.Escape, false);
+		Assert.True(EngineHost.QuitRequested);
+	}
 }
