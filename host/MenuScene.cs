@@ -305,6 +305,7 @@ public static partial class Scenes
 		// The tournament list: Swipe with its SwipeControl and TournamentMode, one card per tournament.
 		var control = Made<TournamentControl>();
 		Transform container = Obj("TournamentContainer", control.transform, typeof(Swipe), typeof(ShowAndHideAnim)).transform;
+		container.GetComponent<ShowAndHideAnim>().oPos = new Vector3(0, -10f, 0); // the list slides in from below
 		string[] circuits = Circuits().ToArray();
 		var mode = container.GetComponent<TournamentMode>();
 		mode.tournaments = new TournamentMode.TournamentDesc[3];

@@ -208,7 +208,7 @@ public class CupsManager : MonoBehaviour
             {
                 Timer = endTime.Subtract(progresiveTime);
                 // TotalHours keeps days in the hour field, so 1 day 2 h 5 min shows as 26:05:xx.
-                provisionalTimer.text = Timer.TotalHours.ToString("00") + ":" + Timer.Minutes.ToString("00") + ":" + Timer.Seconds.ToString("00");
+                provisionalTimer.text = ((int)Timer.TotalHours).ToString("00") + ":" + Timer.Minutes.ToString("00") + ":" + Timer.Seconds.ToString("00");
             }
         }
     }

@@ -9,7 +9,8 @@ public static class GT
 	{
 		Adventure,
 		Cups,
-		Soccer
+		/// <summary>The adventure under the name that OptionsController and VehicleManager read.</summary>
+		Soccer = Adventure
 	}
 
 	/// <summary>

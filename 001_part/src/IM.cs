@@ -228,9 +228,9 @@ public class IM : MonoBehaviour {
                 }
                 break;
             case "158605":
-                // This code only acts while "T4-Unlocked" is not 1. Redeeming it again after the
-                // unlock does nothing.
-                if (GhostPrefs.GetInt("T4-Unlocked", 0) != 1) {
+                // Money sets "T4-Unlocked" (cup T4's entry paid) and says whether it did, so the code
+                // acts once; redeeming it again after the unlock does nothing.
+                if (Money.UnlockPacksWithCode(code)) {
                     Money.PackageBought = "Torneo Especial";
                     UnlockPack.Show(UnlockPack.Pack.Mistery);
                     pack = "Retro";

@@ -77,6 +77,7 @@ public class MainMenu : MonoBehaviour
 	
 	void Quick ()
 	{
+		GT.Game = GT.TypeGame.Adventure;
 		List<string> levelString = new List<string>(); 
 		TextAsset textList = Resources.Load("ListLevels")as TextAsset;
 		using (StringReader stringReader = new StringReader(textList.text))

@@ -53,7 +53,7 @@ public class TournamentMode : MonoBehaviour
 	public TournamentDesc[] tournaments;
 	
 	/// <summary>
-	/// A value of -1 means not yet counted. Awake counts once, and the value is then reused.
+	/// A value of -1 means not yet counted. Each Awake (each menu load) counts the saved stars again.
 	/// </summary>
 	public static int AllStars = -1;
 	
@@ -128,8 +128,7 @@ public class TournamentMode : MonoBehaviour
 
     void Awake()
     {
-        if (AllStars == -1)
-            GetAllStars();
+        GetAllStars();
 
         var screens = new List<Transform>(transform.childCount);
         foreach (Transform screen in transform)

@@ -1,5 +1,5 @@
 // Stands in for IntrasonicsManager, the SDK that listens for audio codes through the microphone:
-// nothing is heard here, so decode is raised only when a test or the host calls Decode.
+// nothing is heard here, so decode is raised only by a call to Decode, which neither the host nor the tests make.
 using System;
 using UnityEngine;
 
@@ -9,7 +9,7 @@ public static class IntrasonicsManager
 
 	public static event Action<DecodeEvent> decode;
 
-	/// <summary>For tests and the host: raises decode as if the audio code for e had been heard.</summary>
+	/// <summary>Raises decode as if the audio code for e had been heard.</summary>
 	public static void Decode(DecodeEvent e)
 	{
 		Debug.Log("Intrasonics decoded " + e);

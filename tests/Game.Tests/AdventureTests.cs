@@ -1,5 +1,6 @@
 // The adventure: the tournament list and the circuit frames of a tournament (TournamentControl, Swipe,
-// TournamentFrame), reached as a race leaves the menu: startsIn = Tournament opens the last tournament.
+// TournamentFrame), reached from the menu's Adventure button through the garage, or as a race returns to
+// the menu: startsIn = Tournament opens the last tournament.
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +17,15 @@ public class AdventureTests
 		return Play.One<TournamentControl>();
 	}
 
-	/// <summary>A drag on the swipe area by dx pixels.</summary>
+	/// <summary>The menu's Adventure button, then Next through the garage's customise, stats and character panels.</summary>
+	static TournamentControl ToTournamentList()
+	{
+		Play.Tap(Play.One<MainMenu>().AdventureButton);
+		for (int i = 0; i < 3; i++) Play.Tap(Play.One<OptionsController>().ToRun);
+		return Play.One<TournamentControl>();
+	}
+
+	/// <summary>A drag on the swipe area by dx pixels, given as the pointer and as one finger's touch.</summary>
 	static void Drag(Component area, float dx)
 	{
 		Camera cam = Camera.main;
@@ -24,12 +33,15 @@ public class AdventureTests
 		area.transform.position = cam.transform.position + cam.transform.forward * 2f;
 		Vector3 from = cam.WorldToScreenPoint(area.transform.position);
 		EngineHost.SetMouse(from, true);
+		EngineHost.SetTouches(EngineHost.MakeTouch(0, from, Vector2.zero, TouchPhase.Began));
 		EngineHost.Step(2);
 		for (int i = 1; i <= 5; i++)
 		{
 			EngineHost.SetMouse(from + new Vector3(dx * i / 5, 0, 0), i < 5);
+			EngineHost.SetTouches(EngineHost.MakeTouch(0, from + new Vector3(dx * i / 5, 0, 0), new Vector2(dx / 5, 0), i < 5 ? TouchPhase.Moved : TouchPhase.Ended));
 			EngineHost.Step(2);
 		}
+		EngineHost.SetTouches();
 		area.transform.position = old;
 		EngineHost.StepSeconds(1);
 	}
@@ -54,12 +66,26 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void TheAdventureButtonLeadsThroughTheGarageToTheTournamentListWithNoEnergySpent()
+	{
+		Play.StartToMenu();
+		TournamentControl control = ToTournamentList();
+		ShowAndHideAnim list = control.transform.FindChild("TournamentContainer").GetComponent<ShowAndHideAnim>();
+		Assert.Equal(list.dest, list.transform.localPosition);
+		Assert.Equal(HealthMoto.MaxHealth, HealthMoto.health);
+		Assert.Equal("InteractiveInterface", Application.loadedLevelName);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void ARaceStartCostsOneEnergyAndWithNoneOpensTheEnergyOffer()
 	{
 		Play.StartToMenu();
+		TournamentControl control = ToTournamentList();
 		TournamentMode.TournamentDesc training = Play.One<TournamentMode>().tournaments[0];
+		Play.Tap(control.SwipeCol);
 		HealthMoto.SaveHealth(0);
-		TournamentFrame.Frame circuit = BackFromRace(training).frame.frames[1];
+		TournamentFrame.Frame circuit = control.frame.frames[1];
 		EnergyPopUp offer = Play.One<EnergyPopUp>();
 
 		Play.Tap(circuit.buttonFrame);
@@ -79,8 +105,7 @@ public class AdventureTests
 	public void BuyingALockedTournamentWithEnoughDiamondsUnlocksIt()
 	{
 		Play.StartToMenu();
-		TournamentControl control = BackFromRace(Play.One<TournamentMode>().tournaments[0]);
-		Play.Tap(Play.One<OptionsController>().Return);
+		TournamentControl control = ToTournamentList();
 		// The next tournament needs stars that the player has not won.
 		Drag(Play.One<SwipeControl>().mouseColl, -Screen.width / 3f);
 		Transform card = Play.One<Swipe>().objs[1];
@@ -94,6 +119,40 @@ public class AdventureTests
 		Assert.Equal(50 - control.unlockPrice, Money.GameDiamonds);
 		Assert.False(card.FindChild("Locked").gameObject.activeSelf);
 		Play.Tap(control.SwipeCol);
+		Assert.Same(Play.One<TournamentMode>().tournaments[1], TournamentControl.lastTournament);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void StarsWonInARaceUnlockTheNextTournamentOnTheWayBack()
+	{
+		// The Training Cup's first circuit won in an earlier run: 3 stars; the next tournament needs 6.
+		Play.StartToMenu();
+		TournamentMode.TournamentDesc[] tournaments = Play.One<TournamentMode>().tournaments;
+		GhostPrefs.SetInt(tournaments[0].name + tournaments[0].circuits[0].name + "P", 0);
+		EngineHost.LoadScene(Scenes.First);
+		Play.Until(() => Application.loadedLevelName == "InteractiveInterface", 30);
+		EngineHost.StepSeconds(1);
+		TournamentControl control = ToTournamentList();
+		Play.Tap(control.SwipeCol);
+		Play.Tap(control.frame.frames[1].buttonFrame);
+		Play.Until(() => GM.startTime > 0, 20);
+		EngineHost.StepSeconds(1);
+		Play.Laps();
+		Play.Pass(GM.checkPoints[0]);
+		EndGameGUI score = Play.One<EndGameGUI>();
+		Play.Until(() => score.gameObject.activeSelf, 15);
+		EngineHost.StepSeconds(7);
+		Assert.Equal(1, GhostPrefs.GetInt("Tournament unlocked: " + tournaments[1].name, 0));
+
+		Play.Tap(score.transform.FindChild("buttonNext").GetComponent<BasicButton>());
+		Play.Until(() => Application.loadedLevelName == "InteractiveInterface", 10);
+		EngineHost.StepSeconds(1);
+		Play.Tap(Play.One<OptionsController>().Return);
+		Assert.False(Play.One<Swipe>().objs[1].FindChild("Locked").gameObject.activeSelf);
+		Drag(Play.One<SwipeControl>().mouseColl, -Screen.width / 3f);
+		Play.Tap(Play.One<TournamentControl>().SwipeCol);
+		Assert.False(Play.One<BuyAdventure>().gameObject.activeSelf);
 		Assert.Same(Play.One<TournamentMode>().tournaments[1], TournamentControl.lastTournament);
 		Assert.Empty(EngineHost.Errors);
 	}

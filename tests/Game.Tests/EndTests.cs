@@ -74,6 +74,31 @@ public class EndTests
 	}
 
 	[Fact]
+	public void AQuickRaceAfterTheCupsEndsOnTheQuickRacesScreenAndSendsNoScore()
+	{
+		Play.StartToMenu();
+		Play.Tap(Play.One<MainMenu>().CupButton);
+		Play.Until(() => CupsManager.CanPlayTournament, 10);
+		EngineHost.StepSeconds(1);
+		Play.Tap(Play.One<OptionsController>().Return);
+		Play.Tap(Play.One<MainMenu>().QuickRaceButton);
+		Play.Until(() => GM.startTime > 0, 20);
+		EngineHost.StepSeconds(1);
+		TextWriter console = Console.Out;
+		var log = new StringWriter();
+		try
+		{
+			Console.SetOut(log);
+			Finish<EndGameGUI>();
+			EngineHost.StepSeconds(1);
+		}
+		finally { Console.SetOut(console); }
+		Assert.DoesNotContain("Sended Score", log.ToString());
+		Assert.Empty(EngineHost.All<EndLeagueGUI>());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void RetryReloadsTheSameCircuit()
 	{
 		Play.QuickRace();

@@ -31,7 +31,7 @@ public class GarageTests
 	[Fact]
 	public void BuyingALockedPartOwnsEquipsAndSavesItForItsPrice()
 	{
-		var options = Garage(1);
+		var options = Garage(0);
 		int coins = Money.GameMoney;
 		int price = BuyWheel(options, "WHL-008");
 		Assert.Equal(1, GhostPrefs.GetInt("WHL-008"));
@@ -44,7 +44,7 @@ public class GarageTests
 	[Fact]
 	public void WithTooFewCoinsAPartBuyChangesNothing()
 	{
-		var options = Garage(1);
+		var options = Garage(0);
 		int coins = Money.GameMoney;
 		Assert.True(BuyWheel(options, "WHL-029") > coins);
 		Assert.True(Play.One<PopUpBasic>().iconNoMoney.enabled);
@@ -56,7 +56,7 @@ public class GarageTests
 	[Fact]
 	public void AnUpgradeRaisesTheLevelAndTheRaceSpeed()
 	{
-		var options = Garage(2);
+		var options = Garage(1);
 		Play.Tap(options.UpgradeSpeed);
 		EngineHost.StepSeconds(1);
 		Play.Tap(Play.One<BuyUpgrade>().BuyItemButton);
@@ -70,7 +70,7 @@ public class GarageTests
 	[Fact]
 	public void SelectingAnOwnedCharacterSavesIt()
 	{
-		Garage(3);
+		Garage(2);
 		Transform group = Play.One<CharracterSelection>().transform.FindChild("Group1");
 		// Jake is bought with diamonds first, so that two characters are owned.
 		Play.Tap(group.FindChild("Char_Jake"));

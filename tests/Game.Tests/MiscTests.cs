@@ -43,6 +43,36 @@ public class MiscTests
 	}
 
 	[Fact]
+	public void Code158605OpensCupT4sEntryOnce()
+	{
+		// This week's cups seen once, then cup T4 raced: its next entry costs diamonds.
+		Play.StartToMenu();
+		Play.Tap(Play.One<MainMenu>().CupButton);
+		Play.Until(() => CupsManager.CanPlayTournament, 10);
+		CryptoPlayerPrefs.SetInt("T4-PlayPriceDiamond", 3);
+		CryptoPlayerPrefs.SetInt("T4-Unlocked", 0);
+		IM im = Play.One<IM>();
+		im.SendMessage("IntrasonicCode", "158605");
+		Assert.True(Play.One<UnlockPack>().gameObject.activeSelf);
+		Money.PackageBought = string.Empty;
+		im.SendMessage("IntrasonicCode", "158605");
+		Assert.Equal(string.Empty, Money.PackageBought);
+
+		// The next start's cups: T4 is entered without its price.
+		EngineHost.LoadScene(Scenes.First);
+		Play.Until(() => Application.loadedLevelName == "InteractiveInterface", 30);
+		EngineHost.StepSeconds(1);
+		int diamonds = Money.GameDiamonds;
+		Play.Tap(Play.One<MainMenu>().CupButton);
+		Play.Until(() => CupsManager.CanPlayTournament, 10);
+		EngineHost.StepSeconds(1);
+		Play.Tap(Play.One<CupsManager>().Frames[4].transform.FindChild("TrackButton").GetComponent<BasicButton>());
+		Assert.Equal(diamonds, Money.GameDiamonds);
+		Assert.Equal("T4", CupsManager.InfoTrack.id);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void LocalizedTextShowsItsEnglishTextAndTheSavedLanguageOnTheNextStart()
 	{
 		Play.StartToMenu();
