@@ -103,15 +103,21 @@ public static partial class Scenes
 	static void MenuStore(IM im)
 	{
 		// The store's areas: the coin and the diamond buy buttons, each with its price text, and the five
-		// pack buttons under the packs camera. The coins area shows first.
+		// pack buttons under the packs camera, the pages of the store's own carousel ("Packages", the one that runs
+		// while the store is open), whose drag area lies in the packs area. The coins area shows first.
 		var store = Made<BuyPopUpManager>();
 		store.AreaCoins = Obj("AreaCoins", store.transform);
 		store.AreaDiamonds = Obj("AreaDiamonds", store.transform);
 		store.AreaPacks = Obj("AreaPacks", store.transform);
-		store.CamPacks = Obj("CamPacks", store.transform);
+		store.CamPacks = Obj("CamPacks", store.transform, typeof(Camera));
+		store.PacksCam = store.CamPacks.GetComponent<Camera>();
 		foreach (string name in new[] { "Coins01", "Coins02", "Coins03" }) Set(store, name, PriceButton(name, store.AreaCoins.transform));
 		foreach (string name in new[] { "Diamonds01", "Diamonds02", "Diamonds03" }) Set(store, name, PriceButton(name, store.AreaDiamonds.transform));
-		for (int i = 0; i < 5; i++) store.CameraButtons.Add(PriceButton("Pack" + i, store.CamPacks.transform));
+		var packs = Obj("Packages", store.CamPacks.transform, typeof(SwipeCupControl), typeof(SwipeCup));
+		packs.GetComponent<SwipeCup>().direction = new Vector3(16f, 0f, 0f);
+		store.packsSwipe = packs.GetComponent<SwipeCupControl>();
+		store.packsSwipe.mouseColl = Add<Collider>("SwipeArea", store.AreaPacks.transform);
+		for (int i = 0; i < 5; i++) store.CameraButtons.Add(PriceButton("Pack" + i, packs.transform));
 		foreach (GameObject area in new[] { store.AreaDiamonds, store.AreaPacks, store.CamPacks }) area.SetActive(false);
 		// The pack popup's five content slots and its art: the packs, and each pack's contents in Money's order.
 		var unlock = Made<UnlockPack>();
@@ -158,6 +164,8 @@ public static partial class Scenes
 		Made<BuyCharracter>().gameObject.SetActive(false);
 		var upgrade = Made<BuyUpgrade>();
 		Obj("BG", upgrade.transform, typeof(Renderer));
+		// The upgrade popup writes the menu's money header, the one IM writes.
+		upgrade.HeaderMoney = im.money = Text("money", im.transform, "");
 		Text("Price", upgrade.transform, "");
 		// The 30 level cells of each upgrade, and the upgrade buttons with their price texts.
 		foreach (Transform[] cells in new[] { upgrade.uSpeed, upgrade.uAcc, upgrade.uTurbo })
@@ -174,7 +182,12 @@ public static partial class Scenes
 			Set(options, name, button);
 		}
 		options.BuyPopUp = upgrade.gameObject;
-		// The part columns: wheels, chassis, exhaust, each hidden until its button opens it.
+		// The garage bike's collider, on the bike that a drag on it turns. Beside the bike, the part columns (wheels,
+		// chassis, exhaust, each hidden until its button opens it) and their scroll area, outside them and behind.
+		options.collMoto = Add<Collider>("MotoCollider", im.basicMoto);
+		options.collItens = Add<Collider>("ItemsArea", options.transform);
+		options.collItens.transform.localPosition = new Vector3(3f, 0f, 1f);
+		options.collItens.transform.localScale = new Vector3(2f, 10f, 1f);
 		string[][] lists = Lists();
 		im.partsManager = new[] { PartColumn("cntWheels", lists[2], im, options), PartColumn("cntChasis", lists[0], im, options),
 			PartColumn("cntEscape", lists[1], im, options) };
@@ -191,7 +204,10 @@ public static partial class Scenes
 	static CustomPart PartColumn(string name, string[] parts, IM im, OptionsController options)
 	{
 		var column = Add<CustomPart>(name, options.transform);
+		column.transform.localPosition = new Vector3(3f, 0f, 0f);
 		column.MyMoto = im.basicMoto;
+		column.MotoCollider = options.collMoto;
+		column.StaticCollider = options.collItens;
 		column.BuyPopUp = Made<BuyElement>().gameObject;
 		column.backBW = new Texture[3];
 		column.backColor = new Texture[3];
@@ -280,7 +296,9 @@ public static partial class Scenes
 		ScrollBox rows = RowList("UserTrophiesList", trophies.transform);
 		for (int i = 0; i < 10; i++) Add<RankingItem>("Row" + i, rows.transform);
 		Set(trophies, "userTrophiesList", rows);
-		// The rewards popup is hidden until a reward is shown.
+		// The rewards popup, the trophy ranking and the about popup are hidden until shown.
+		trophies.gameObject.SetActive(false);
+		cups.aboutPopUp.gameObject.SetActive(false);
 		Made<CupFinish>().gameObject.SetActive(false);
 	}
 

@@ -237,6 +237,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		Diamonds03.onClick -= OnClickDM03;
 
         CameraButtons.Clear();
+        QuitEvents();
     }
 
 	void OnEnable()

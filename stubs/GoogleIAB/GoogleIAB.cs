@@ -1,7 +1,8 @@
 // Stands in for GoogleIAB, GoogleIABManager, GooglePurchase and GoogleSkuInfo, the billing service's
-// plugin. It answers unpaid: the inventory holds no purchase and knows no product prices, and
-// purchaseProduct fails. Nothing in the game, a host or a setting makes it pay; only a test's own
-// call (the member marked test-only) may. Answers are raised at once, during the call.
+// plugin. It answers unpaid: the inventory knows no product prices and holds no purchase but what a
+// paid purchase bought during the run, and purchaseProduct fails. Nothing in the game, a host or a
+// setting makes it pay; only a test's own call (the member marked test-only) may. Answers are raised
+// at once, during the call.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,6 +42,7 @@ public static class GoogleIAB
 	const int BillingUnavailable = 3;
 
 	static bool payNext;
+	static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
 	/// <summary>TEST ONLY: the next purchaseProduct, and only that one, succeeds.</summary>
 	public static void PayNextPurchaseForTest() { payNext = true; }
@@ -52,7 +54,7 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(owned), new List<GoogleSkuInfo>());
 	}
 
 	public static void purchaseProduct(string sku, string developerPayload)
@@ -65,6 +67,8 @@ public static class GoogleIAB
 		}
 		payNext = false;
 		Debug.Log("GoogleIAB: purchase of " + sku + " succeeded (test)");
-		GoogleIABManager.PurchaseSucceeded(new GooglePurchase { productId = sku, purchaseToken = Guid.NewGuid().ToString("N") });
+		var purchase = new GooglePurchase { productId = sku, purchaseToken = Guid.NewGuid().ToString("N") };
+		owned.Add(purchase);
+		GoogleIABManager.PurchaseSucceeded(purchase);
 	}
 }

@@ -4,10 +4,10 @@ using Xunit;
 
 public class GarageTests
 {
-	/// <summary>From the menu into the garage (adventure), on to the given panel by Next, closing its hint.</summary>
-	static OptionsController Garage(int nexts)
+	/// <summary>From the menu (after the start, unless told) into the garage (adventure), on to the given panel by Next, closing its hint.</summary>
+	internal static OptionsController Garage(int nexts, bool start = true)
 	{
-		Play.StartToMenu();
+		if (start) Play.StartToMenu();
 		var options = Play.One<OptionsController>();
 		Play.Tap(Play.One<MainMenu>().AdventureButton);
 		for (int i = 0; i < nexts; i++) Play.Tap(options.ToRun);
@@ -54,6 +54,22 @@ public class GarageTests
 	}
 
 	[Fact]
+	public void ATapOnTheBikeEquipsNothingAndADragOnThePartsScrollsThem()
+	{
+		var options = Garage(1);
+		Play.Tap(options.CustomWheels);
+		EngineHost.StepSeconds(1.5f);
+		CustomPart wheels = Play.One<IM>().partsManager[0];
+		Play.Drag(wheels.MotoCollider, Vector2.zero);
+		Assert.Equal("WHL-001", GhostPrefs.GetString("MyWheels"));
+		Assert.Empty(EngineHost.Errors);
+		// A drag of 200 pixels up moves the column up by 5 (a fortieth of each frame's finger travel).
+		float y = wheels.transform.position.y;
+		Play.Drag(wheels.StaticCollider, new Vector2(0f, 200f));
+		Assert.Equal(y + 5f, wheels.transform.position.y, 1);
+	}
+
+	[Fact]
 	public void AnUpgradeRaisesTheLevelAndTheRaceSpeed()
 	{
 		var options = Garage(2);
@@ -61,6 +77,7 @@ public class GarageTests
 		EngineHost.StepSeconds(1);
 		Play.Tap(Play.One<BuyUpgrade>().BuyItemButton);
 		Assert.Equal(2, GhostPrefs.GetInt("Speed"));
+		Assert.Equal(Money.GameMoney.ToString("0000000"), Play.One<IM>().money.text);
 		EngineHost.LoadScene(Scenes.Circuits()[0]);
 		EngineHost.Step(2);
 		Assert.Equal(1f + BuyUpgrade.speedAdd / 2f, GM.mainPlayerProperties.speed, 5);

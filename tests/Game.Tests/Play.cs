@@ -72,6 +72,34 @@ public static class Play
 		EngineHost.StepSeconds(0.5f);
 	}
 
+	/// <summary>
+	/// A finger put on the target as Tap does, dragged by the given pixels and lifted, as a phone gives it: the
+	/// touch, and the mouse that follows it. A drag by zero is a tap with its touch.
+	/// </summary>
+	public static void Drag(Component target, Vector2 by)
+	{
+		Camera cam = Camera.main;
+		Transform t = target.transform;
+		Vector3 old = t.position;
+		t.position = cam.transform.position + cam.transform.forward * 2f;
+		Vector2 at = cam.WorldToScreenPoint(t.position);
+		Finger(at, Vector2.zero, TouchPhase.Began);
+		for (int i = 1; i <= 10; i++) Finger(at + by * i / 10f, by / 10f, TouchPhase.Moved);
+		for (int i = 0; i < 5; i++) Finger(at + by, Vector2.zero, TouchPhase.Stationary);
+		Finger(at + by, Vector2.zero, TouchPhase.Ended);
+		EngineHost.SetTouches();
+		EngineHost.Step(2);
+		t.position = old;
+		EngineHost.StepSeconds(0.5f);
+	}
+
+	static void Finger(Vector2 at, Vector2 delta, TouchPhase phase)
+	{
+		EngineHost.SetTouches(EngineHost.MakeTouch(0, at, delta, phase));
+		EngineHost.SetMouse(at, phase != TouchPhase.Ended);
+		EngineHost.Step();
+	}
+
 	/// <summary>From the menu's Quick race button until the countdown is over.</summary>
 	public static void QuickRace()
 	{
