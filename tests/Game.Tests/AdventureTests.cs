@@ -25,27 +25,6 @@ public class AdventureTests
 		return Play.One<TournamentControl>();
 	}
 
-	/// <summary>A drag on the swipe area by dx pixels, given as the pointer and as one finger's touch.</summary>
-	static void Drag(Component area, float dx)
-	{
-		Camera cam = Camera.main;
-		Vector3 old = area.transform.position;
-		area.transform.position = cam.transform.position + cam.transform.forward * 2f;
-		Vector3 from = cam.WorldToScreenPoint(area.transform.position);
-		EngineHost.SetMouse(from, true);
-		EngineHost.SetTouches(EngineHost.MakeTouch(0, from, Vector2.zero, TouchPhase.Began));
-		EngineHost.Step(2);
-		for (int i = 1; i <= 5; i++)
-		{
-			EngineHost.SetMouse(from + new Vector3(dx * i / 5, 0, 0), i < 5);
-			EngineHost.SetTouches(EngineHost.MakeTouch(0, from + new Vector3(dx * i / 5, 0, 0), new Vector2(dx / 5, 0), i < 5 ? TouchPhase.Moved : TouchPhase.Ended));
-			EngineHost.Step(2);
-		}
-		EngineHost.SetTouches();
-		area.transform.position = old;
-		EngineHost.StepSeconds(1);
-	}
-
 	[Fact]
 	public void StarsShownForATournamentFollowItsSavedBestPlaces()
 	{
@@ -107,7 +86,7 @@ public class AdventureTests
 		Play.StartToMenu();
 		TournamentControl control = ToTournamentList();
 		// The next tournament needs stars that the player has not won.
-		Drag(Play.One<SwipeControl>().mouseColl, -Screen.width / 3f);
+		Play.Drag(Play.One<SwipeControl>().mouseColl, new Vector2(-Screen.width / 3f, 0));
 		Transform card = Play.One<Swipe>().objs[1];
 		Assert.True(card.FindChild("Locked").gameObject.activeSelf);
 
@@ -150,7 +129,7 @@ public class AdventureTests
 		EngineHost.StepSeconds(1);
 		Play.Tap(Play.One<OptionsController>().Return);
 		Assert.False(Play.One<Swipe>().objs[1].FindChild("Locked").gameObject.activeSelf);
-		Drag(Play.One<SwipeControl>().mouseColl, -Screen.width / 3f);
+		Play.Drag(Play.One<SwipeControl>().mouseColl, new Vector2(-Screen.width / 3f, 0));
 		Play.Tap(Play.One<TournamentControl>().SwipeCol);
 		Assert.False(Play.One<BuyAdventure>().gameObject.activeSelf);
 		Assert.Same(Play.One<TournamentMode>().tournaments[1], TournamentControl.lastTournament);

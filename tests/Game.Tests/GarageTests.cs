@@ -56,7 +56,7 @@ public class GarageTests
 	[Fact]
 	public void ATapOnTheBikeEquipsNothingAndADragOnThePartsScrollsThem()
 	{
-		var options = Garage(1);
+		var options = Garage(0);
 		Play.Tap(options.CustomWheels);
 		EngineHost.StepSeconds(1.5f);
 		CustomPart wheels = Play.One<IM>().partsManager[0];

@@ -63,7 +63,7 @@ public class StoreTests
 		// The menu is left and comes back; then the garage's character popup buys a paid diamond pack.
 		EngineHost.LoadScene("InteractiveInterface");
 		EngineHost.StepSeconds(1);
-		GarageTests.Garage(3, false);
+		GarageTests.Garage(2, false);
 		Play.Tap(Play.One<CharracterSelection>().transform.FindChild("Group1").FindChild("Char_Jake"));
 		int diamonds = Money.GameDiamonds;
 		Play.Tap(Play.One<BuyCharracter>().BuyMinButton);
