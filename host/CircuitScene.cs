@@ -1,7 +1,7 @@
-// A circuit scene: the race camera (Cam), the interface camera with the pointer and the HUD, GameplayManager
-// with its prefabs, GUIManager, LoadCars, the six cars under carsFather, the checkpoints (CheckPoints), the
-// main path (MainPath), the item segments and the ground. The track is a circle run clockwise from the
-// start line at the origin, heading +z there; the grid lies behind the line.
+// A circuit scene: the race camera (Cam) and a second view, the interface camera with the pointer and the
+// HUD, GameplayManager with its prefabs, GUIManager, LoadCars, the six cars under carsFather, the checkpoints
+// (CheckPoints), the main path (MainPath), the item segments and the ground. The track is a circle run
+// clockwise from the start line at the origin, heading +z there; the grid lies behind the line.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -16,10 +16,16 @@ public static partial class Scenes
 
 	static void Circuit()
 	{
-		// The race camera comes first: the cameras' index 0 is the game view (GM.GetCamIndex).
-		Obj("RaceCamera", null, typeof(Camera), typeof(Cam)).transform.position = new Vector3(0, 5, -30);
+		// The race camera (view 0, shown only in that view: CamActivation) comes first and the second view, off
+		// at the start, after the interface camera: the cameras on (Camera.allCameras) then hold the view chosen
+		// at its index (GM.GetCamIndex).
+		var view0 = Obj("RaceCamera", null, typeof(Camera), typeof(Cam), typeof(CamActivation));
+		view0.transform.position = new Vector3(0, 5, -30);
 		Camera gui = MainCamera();
 		gui.transform.position = HudPlace + new Vector3(0, 0, -10);
+		var view1 = Obj("RaceCamera1", null, typeof(Camera));
+		view1.transform.position = new Vector3(0, 1.5f, -20);
+		view1.SetActive(false);
 		Add<MouseUpdate>("MouseUpdate").useLayers = -1;
 
 		var ground = Obj("Ground", null, Box).transform;
@@ -58,7 +64,7 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++) OnTrack(Obj("D" + i, diamonds).transform, (i + 0.5f) / 3f);
 
 		CircuitEnd();
-		Hud(gui);
+		Hud(gui, gm.powerUpsImages, view0, view1);
 	}
 
 	/// <summary>Puts t on the track at that share of a lap, facing the way the race runs.</summary>
@@ -90,15 +96,14 @@ public static partial class Scenes
 		Moto("BasicMoto", go.transform);
 	}
 
-	/// <summary>GameplayManager's prefabs and images: the power-ups, the diamond and the place images. TurboButton
-	/// fires power-up 0; the sources hold no effect that sets EffectDescriptor.turbo, so it is a plain one.</summary>
+	/// <summary>GameplayManager's prefabs and images: the power-ups (0 the turbo that TurboButton fires), the
+	/// diamond and the place images. The prefabs lie under the ground, away from the track.</summary>
 	static void GameplayData(GameplayManager gm)
 	{
 		var prefabs = Obj("Prefabs").transform;
-		prefabs.position = new Vector3(0, -100, 0);
 		Type[][] kinds =
 		{
-			new[] { typeof(PowerUpActive) },
+			new[] { typeof(TurboActive) },
 			new[] { typeof(AnchorActive), typeof(PowerUpGround), typeof(HingeJoint) },
 			new[] { typeof(IceActive), typeof(PowerUpGround) },
 			new[] { typeof(CloudActive), typeof(PowerUpGround) },
@@ -120,6 +125,7 @@ public static partial class Scenes
 		Set(gm.powerUps[7].GetComponent<RandomGround>(), "activate", new[] { gm.powerUps[2], gm.powerUps[3], gm.powerUps[4] });
 		gm.diamond = Obj("diamond_FC", prefabs, Box);
 		gm.diamond.tag = "D";
+		prefabs.position = new Vector3(0, -100, 0);
 		gm.positions = new Texture[Cars];
 		for (int i = 0; i < Cars; i++) gm.positions[i] = EngineHost.Texture("Position" + i);
 	}
@@ -141,7 +147,7 @@ public static partial class Scenes
 	/// <summary>GUIManager with the pause menu and the steering wheel that it refers to, and the HUD, in front of
 	/// the interface camera. The HUD parts are not root objects, so the scene references to a button or a slide
 	/// (BasicButton, ShowAndHideAnim) get their own blank ones.</summary>
-	static void Hud(Camera gui)
+	static void Hud(Camera gui, Texture[] powerUpImages, params GameObject[] views)
 	{
 		var manager = Add<GUIManager>("GUIManager");
 		manager.transform.position = HudPlace;
@@ -176,6 +182,29 @@ public static partial class Scenes
 		var powerUp = Part<PowerUpButton>(Box);
 		powerUp.cam = gui;
 		powerUp.powerUpIndex = 1;
+		// The power-up held: its shuffle of the power-ups' icons, on two reels (one each side of the screen),
+		// and the tap that uses it.
+		var shuffle = Part<ShuffleAnimation>(Box.Append(typeof(BasicButton)).ToArray());
+		shuffle.button = shuffle.GetComponent<BasicButton>();
+		shuffle.camLeft = Obj("CamLeft", shuffle.transform);
+		shuffle.camRight = Obj("CamRight", shuffle.transform);
+		shuffle.left = Obj("Left", shuffle.camLeft.transform).transform;
+		shuffle.right = Obj("Right", shuffle.camRight.transform).transform;
+		for (int i = 0; i < powerUpImages.Length; i++)
+			foreach (Transform reel in new[] { shuffle.left, shuffle.right })
+			{
+				var icon = Obj("Icon" + i, reel, typeof(Renderer));
+				icon.renderer.material.mainTexture = powerUpImages[i];
+				icon.transform.localRotation = Quaternion.Euler(0, i * 360f / powerUpImages.Length, 0);
+				icon.transform.localPosition = icon.transform.localRotation * new Vector3(0, 0, -1);
+			}
+		// The camera button with the icon of each view, and the wheel of view 1, low on the screen.
+		var change = Part<ChangeCamera>(Box);
+		change.cameras = views;
+		change.camerasTextures = new Texture[] { EngineHost.Texture("Camera0"), EngineHost.Texture("Camera1") };
+		var wheel1 = Part<Wheel>();
+		wheel1.guiCam = gui;
+		wheel1.transform.localPosition = new Vector3(0, -3, 0);
 	}
 
 	/// <summary>A clip whose events come one a second, from half a second in.</summary>
@@ -204,6 +233,13 @@ public static partial class Scenes
 		}
 		var score = Screen<EndGameGUI>(GameTypeFilter.Adventure);
 		Set(score, "finalTime", new[] { Text("Time", score.transform, "") });
+		// The stars are hidden until the clip shows the ones that the place earns.
+		foreach (string star in new[] { "star01", "star02", "star03" })
+		{
+			var go = Obj(star, score.transform, typeof(Renderer));
+			go.SetActive(false);
+			Set(score, star, go);
+		}
 		var league = Screen<EndLeagueGUI>(GameTypeFilter.Cup);
 		// The events of the screens' clips: the counts start one after another, then the clip stops.
 		ClipEvents(score.GetComponent<Animator>(), "StartTimerCount", "StartCoinCount", "StartDiamondCount", "ShowStars", "StopAnimator");

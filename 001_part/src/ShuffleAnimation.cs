@@ -12,6 +12,8 @@ public class ShuffleAnimation : MonoBehaviour
     public GameObject camLeft;
     public GameObject camRight;
 
+    public BasicButton button;
+
     private Vector3 point;
     private Renderer[] list;
 
@@ -46,6 +48,9 @@ public class ShuffleAnimation : MonoBehaviour
 
         camRight.SetActive(false);
         camLeft.SetActive(false);
+
+        // A tap uses the power-up held, once its shuffle is over.
+        button.onClick += () => { if (GM.mainCar.HavePowerUp) GM.mainCar.UsePowerUp(); };
     }
 
     // Update is called once per frame

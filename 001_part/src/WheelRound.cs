@@ -47,8 +47,8 @@ public class WheelRound : MonoBehaviour {
 	void Update () {
 		
 		switch(Mouse.State){
-			case Mouse.States.press:
-				// Ignores move events unless the primary button or touch is still held down.
+			case Mouse.States.startPress:
+				// Ignores a press unless the primary button or touch is still held down.
 				if (!Input.GetMouseButton(0)) break;
 				pressing = true;
 				

@@ -1,8 +1,9 @@
-// The end of a race: the end screen that the mode calls for, the best place and the place's diamonds,
+// The end of a race: the end screen that the mode calls for, the best place with its stars and diamonds,
 // the cups' ranking and its score sent to the ranking server, and the end screen's Retry.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,26 @@ public class EndTests
 		Assert.Equal((GM.mainCar.secondaryCoin + 3).ToString("0000"), score.transform.FindChild("Diamonds").GetComponent<TextMesh>().text);
 		Assert.True(score.transform.FindChild("star03").gameObject.activeSelf);
 		Assert.Empty(EngineHost.All<EndLeagueGUI>());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void FinishingFourthInAQuickRaceShowsNoStar()
+	{
+		Play.QuickRace();
+		// Three rivals cross the line for the last time first.
+		foreach (Car rival in GM.cars.Where(c => c.AI).Take(3))
+		{
+			for (int lap = 0; lap < GM.laps; lap++)
+				foreach (Collider cp in GM.checkPoints) EngineHost.SendCollision(rival.gameObject, "OnTriggerEnter", cp);
+			EngineHost.SendCollision(rival.gameObject, "OnTriggerEnter", GM.checkPoints[0]);
+		}
+		Finish<EndGameGUI>();
+		EngineHost.StepSeconds(7);
+		EndGameGUI score = Play.One<EndGameGUI>();
+		Assert.Same(GM.positionImages[3], score.transform.FindChild("position").renderer.material.mainTexture);
+		foreach (string star in new[] { "star01", "star02", "star03" })
+			Assert.False(score.transform.FindChild(star).gameObject.activeSelf, star);
 		Assert.Empty(EngineHost.Errors);
 	}
 

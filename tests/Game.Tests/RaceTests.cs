@@ -96,4 +96,152 @@ public class RaceTests
 		Assert.True(pause.enabled);
 		Assert.Empty(EngineHost.Errors);
 	}
+
+	/// <summary>One frame of fingers on the screen, given as a phone gives them: the touches, and the mouse that
+	/// the player makes of the first one (the desktop player reads the mouse). No finger: all lifted.</summary>
+	static void Fingers(params Touch[] touches)
+	{
+		EngineHost.SetTouches(touches);
+		if (touches.Length > 0) EngineHost.SetMouse(touches[0].position, touches[0].phase != TouchPhase.Ended);
+		else EngineHost.SetMouse(Input.mousePosition, false);
+		EngineHost.Step();
+	}
+
+	static Touch Finger(int id, Vector2 at, TouchPhase phase) { return EngineHost.MakeTouch(id, at, Vector2.zero, phase); }
+
+	/// <summary>Where the player's thumb takes the wheel: low on the screen, away from the HUD.</summary>
+	static readonly Vector2 WheelPoint = new Vector2(Screen.width * 0.3f, Screen.height * 0.1f);
+
+	/// <summary>The wheel pressed, dragged by the offset and held there for the seconds, then let go; returns how far
+	/// the player's car turned meanwhile, in degrees, right positive.</summary>
+	static float Steer(Vector2 by, float seconds)
+	{
+		Transform car = GM.mainCar.transform;
+		Vector3 forward = car.forward;
+		Fingers(Finger(0, WheelPoint, TouchPhase.Began));
+		for (int i = 1; i <= 5; i++) Fingers(EngineHost.MakeTouch(0, WheelPoint + by * (i / 5f), by / 5f, TouchPhase.Moved));
+		for (float end = Time.time + seconds; Time.time < end;) Fingers(Finger(0, WheelPoint + by, TouchPhase.Stationary));
+		Fingers(Finger(0, WheelPoint + by, TouchPhase.Ended));
+		Fingers();
+		return Vector3.Angle(forward, car.forward) * (Vector3.Cross(forward, car.forward).y < 0 ? -1 : 1);
+	}
+
+	[Fact]
+	public void DraggingTheWheelTurnsTheCarTowardTheDrag()
+	{
+		Play.QuickRace();
+		Assert.InRange(Steer(new Vector2(-150, 60), 1.5f), -180, -15);
+		Assert.InRange(Steer(new Vector2(150, 60), 1.5f), 15, 180);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ATapOnTurboRaisesTheTopSpeedForTheTurboTimeThenItComesBack()
+	{
+		Play.QuickRace();
+		Car car = GM.mainCar;
+		float top = car.properties.speed * GM.maxVel;
+		// One thumb holds the wheel until the car runs at its top speed...
+		Fingers(Finger(0, WheelPoint, TouchPhase.Began));
+		for (float end = Time.time + 6; Time.time < end;) Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
+		Assert.InRange(car.velMag, top * 0.9f, top * 1.05f);
+		// ...and the other taps Turbo.
+		Transform turbo = Play.One<TurboButton>().transform.FindChild("Turbo");
+		Vector3 place = turbo.position;
+		Camera cam = Camera.main;
+		turbo.position = cam.transform.position + cam.transform.forward * 2f;
+		Vector2 at = cam.WorldToScreenPoint(turbo.position);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
+			Fingers(Finger(0, WheelPoint, TouchPhase.Stationary), Finger(1, at, phase));
+		turbo.position = place;
+		float fastest = 0;
+		for (float end = Time.time + car.properties.turboTime - 0.1f; Time.time < end;)
+		{
+			Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
+			fastest = System.Math.Max(fastest, car.velMag);
+		}
+		Assert.True(fastest > top * 1.2f, fastest + " at a top speed of " + top);
+		for (float end = Time.time + 4; Time.time < end;) Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
+		Assert.InRange(car.velMag, top * 0.9f, top * 1.05f);
+		Fingers(Finger(0, WheelPoint, TouchPhase.Ended));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	/// <summary>The player's car over the checkpoint, taking everything that lies there (the stand-in sends no
+	/// triggers by itself).</summary>
+	static void DriveOver(Collider checkPoint)
+	{
+		Vector3 at = GM.mainCar.transform.position = checkPoint.transform.position;
+		// What lies there: every collider on the line straight down through the car, seen by an eye above it.
+		var eye = new GameObject("Eye", typeof(Camera));
+		eye.SetActive(false);
+		eye.transform.position = at + Vector3.up * 50;
+		eye.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Ray down = eye.GetComponent<Camera>().ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		Object.Destroy(eye);
+		foreach (RaycastHit hit in Physics.RaycastAll(down, 100, -1))
+			EngineHost.SendCollision(GM.mainCar.gameObject, "OnTriggerEnter", hit.collider);
+		EngineHost.Step();
+	}
+
+	[Fact]
+	public void InEachLapOfARaceAPowerUpTakenFromABoxIsReleasedByATapOnceItsShuffleIsOver()
+	{
+		Play.QuickRace();
+		Car car = GM.mainCar;
+		bool ended = false;
+		GM.EndRace += () => ended = true;
+		ShuffleAnimation shuffle = Play.One<ShuffleAnimation>();
+		for (int lap = 0; lap < GM.laps; lap++)
+			foreach (Collider cp in GM.checkPoints)
+			{
+				DriveOver(cp);
+				if (cp != GM.checkPoints[0]) continue;
+				// Each lap lays the boxes again.
+				PowerUpIten box = EngineHost.All<PowerUpIten>().First(b => b.gameObject.activeInHierarchy && b.transform.parent.GetComponent<ItenSegment>() != null);
+				var before = car.transform.Cast<Transform>().ToList();
+				EngineHost.SendCollision(car.gameObject, "OnTriggerEnter", box.collider);
+				EngineHost.Step();
+				Transform held = car.transform.Cast<Transform>().Single(t => !before.Contains(t));
+				Play.Tap(shuffle.button);
+				Assert.Same(car.transform, held.parent); // kept while it shuffles
+				EngineHost.StepSeconds(GM.POWERUP_WAIT);
+				Assert.True(car.HavePowerUp);
+				Play.Tap(shuffle.button);
+				Assert.False(car.HavePowerUp);
+				if (held.GetComponent<PowerUpGround>() != null)
+				{
+					// A ground one lies on the track behind the car, for the cars that hit it.
+					Assert.Null(held.parent);
+					Assert.True(held.collider.enabled);
+					Assert.True(Vector3.Dot(held.position - car.transform.position, car.transform.forward) < 0);
+				}
+				else Assert.NotNull(held.GetComponent<PowerUpActive>().EndEffect); // started as the car's effect
+			}
+		DriveOver(GM.checkPoints[0]);
+		Assert.True(ended);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void TheCameraButtonSwitchesToTheSecondViewWithItsWheelAndBack()
+	{
+		Play.QuickRace();
+		ChangeCamera change = Play.One<ChangeCamera>();
+		GameObject wheel = Play.One<Wheel>().gameObject, round = Play.One<WheelRound>().gameObject;
+		Assert.False(wheel.activeSelf);
+		Play.Tap(change);
+		Assert.Same(change.cameras[1].GetComponent<Camera>(), Camera.allCameras[GM.GetCamIndex]);
+		Assert.False(change.cameras[0].activeSelf);
+		Assert.True(wheel.activeSelf);
+		Assert.False(round.activeSelf);
+		Assert.False(GM.mainCar.GetComponent<TorqueLook>().enabled);
+		Play.Tap(change);
+		Assert.Same(change.cameras[0].GetComponent<Camera>(), Camera.allCameras[GM.GetCamIndex]);
+		Assert.False(change.cameras[1].activeSelf);
+		Assert.False(wheel.activeSelf);
+		Assert.True(round.activeSelf);
+		Assert.True(GM.mainCar.GetComponent<TorqueLook>().enabled);
+		Assert.Empty(EngineHost.Errors);
+	}
 }
