@@ -18,7 +18,7 @@ public class AdventureTests
 	}
 
 	/// <summary>The menu's Adventure button, then Next through the garage's customise, stats and character panels.</summary>
-	static TournamentControl ToTournamentList()
+	internal static TournamentControl ToTournamentList()
 	{
 		Play.Tap(Play.One<MainMenu>().AdventureButton);
 		for (int i = 0; i < 3; i++) Play.Tap(Play.One<OptionsController>().ToRun);

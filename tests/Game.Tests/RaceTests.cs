@@ -77,8 +77,7 @@ public class RaceTests
 	{
 		// The Training Cup's first circuit, as the player opens it: the tutorial scene, then the race.
 		Play.StartToMenu();
-		Play.Tap(Play.One<MainMenu>().AdventureButton);
-		TournamentControl control = Play.One<TournamentControl>();
+		TournamentControl control = AdventureTests.ToTournamentList();
 		Play.Tap(control.SwipeCol);
 		Play.Tap(control.frame.frames[0].buttonFrame);
 		Play.Until(() => Application.loadedLevelName == "LoadCircuitTutorial", 5);
