@@ -109,9 +109,7 @@ public class AdventureTests
 		Play.StartToMenu();
 		TournamentMode.TournamentDesc[] tournaments = Play.One<TournamentMode>().tournaments;
 		GhostPrefs.SetInt(tournaments[0].name + tournaments[0].circuits[0].name + "P", 0);
-		EngineHost.LoadScene(Scenes.First);
-		Play.Until(() => Application.loadedLevelName == "InteractiveInterface", 30);
-		EngineHost.StepSeconds(1);
+		Play.StartAgain();
 		TournamentControl control = ToTournamentList();
 		Play.Tap(control.SwipeCol);
 		Play.Tap(control.frame.frames[1].buttonFrame);

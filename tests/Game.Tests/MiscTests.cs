@@ -59,9 +59,7 @@ public class MiscTests
 		Assert.Equal(string.Empty, Money.PackageBought);
 
 		// The next start's cups: T4 is entered without its price.
-		EngineHost.LoadScene(Scenes.First);
-		Play.Until(() => Application.loadedLevelName == "InteractiveInterface", 30);
-		EngineHost.StepSeconds(1);
+		Play.StartAgain();
 		int diamonds = Money.GameDiamonds;
 		Play.Tap(Play.One<MainMenu>().CupButton);
 		Play.Until(() => CupsManager.CanPlayTournament, 10);

@@ -33,10 +33,16 @@ public static class Play
 		CupsManager.InfoTrack = default;
 	}
 
-	/// <summary>From the host's start (the logos) until the menu scene runs.</summary>
+	/// <summary>From the host's start (the logos), with fresh prefs, until the menu scene runs.</summary>
 	public static void StartToMenu()
 	{
 		Fresh();
+		StartAgain();
+	}
+
+	/// <summary>The game started again on the saved data, from the logos until the menu scene runs.</summary>
+	public static void StartAgain()
+	{
 		EngineHost.LoadScene(Scenes.First);
 		Until(() => Application.loadedLevelName == "InteractiveInterface", 30);
 		EngineHost.StepSeconds(1);
@@ -83,20 +89,23 @@ public static class Play
 		Vector3 old = t.position;
 		t.position = cam.transform.position + cam.transform.forward * 2f;
 		Vector2 at = cam.WorldToScreenPoint(t.position);
-		Finger(at, Vector2.zero, TouchPhase.Began);
-		for (int i = 1; i <= 10; i++) Finger(at + by * i / 10f, by / 10f, TouchPhase.Moved);
-		for (int i = 0; i < 5; i++) Finger(at + by, Vector2.zero, TouchPhase.Stationary);
-		Finger(at + by, Vector2.zero, TouchPhase.Ended);
+		Fingers(EngineHost.MakeTouch(0, at, Vector2.zero, TouchPhase.Began));
+		for (int i = 1; i <= 10; i++) Fingers(EngineHost.MakeTouch(0, at + by * i / 10f, by / 10f, TouchPhase.Moved));
+		for (int i = 0; i < 5; i++) Fingers(EngineHost.MakeTouch(0, at + by, Vector2.zero, TouchPhase.Stationary));
+		Fingers(EngineHost.MakeTouch(0, at + by, Vector2.zero, TouchPhase.Ended));
 		EngineHost.SetTouches();
 		EngineHost.Step(2);
 		t.position = old;
 		EngineHost.StepSeconds(0.5f);
 	}
 
-	static void Finger(Vector2 at, Vector2 delta, TouchPhase phase)
+	/// <summary>One frame of fingers on the screen, given as a phone gives them: the touches, and the mouse that
+	/// the player makes of the first one (the desktop player reads the mouse). No finger: all lifted.</summary>
+	public static void Fingers(params Touch[] touches)
 	{
-		EngineHost.SetTouches(EngineHost.MakeTouch(0, at, delta, phase));
-		EngineHost.SetMouse(at, phase != TouchPhase.Ended);
+		EngineHost.SetTouches(touches);
+		if (touches.Length > 0) EngineHost.SetMouse(touches[0].position, touches[0].phase != TouchPhase.Ended);
+		else EngineHost.SetMouse(Input.mousePosition, false);
 		EngineHost.Step();
 	}
 

@@ -96,16 +96,6 @@ public class RaceTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	/// <summary>One frame of fingers on the screen, given as a phone gives them: the touches, and the mouse that
-	/// the player makes of the first one (the desktop player reads the mouse). No finger: all lifted.</summary>
-	static void Fingers(params Touch[] touches)
-	{
-		EngineHost.SetTouches(touches);
-		if (touches.Length > 0) EngineHost.SetMouse(touches[0].position, touches[0].phase != TouchPhase.Ended);
-		else EngineHost.SetMouse(Input.mousePosition, false);
-		EngineHost.Step();
-	}
-
 	static Touch Finger(int id, Vector2 at, TouchPhase phase) { return EngineHost.MakeTouch(id, at, Vector2.zero, phase); }
 
 	/// <summary>Where the player's thumb takes the wheel: low on the screen, away from the HUD.</summary>
@@ -117,11 +107,11 @@ public class RaceTests
 	{
 		Transform car = GM.mainCar.transform;
 		Vector3 forward = car.forward;
-		Fingers(Finger(0, WheelPoint, TouchPhase.Began));
-		for (int i = 1; i <= 5; i++) Fingers(EngineHost.MakeTouch(0, WheelPoint + by * (i / 5f), by / 5f, TouchPhase.Moved));
-		for (float end = Time.time + seconds; Time.time < end;) Fingers(Finger(0, WheelPoint + by, TouchPhase.Stationary));
-		Fingers(Finger(0, WheelPoint + by, TouchPhase.Ended));
-		Fingers();
+		Play.Fingers(Finger(0, WheelPoint, TouchPhase.Began));
+		for (int i = 1; i <= 5; i++) Play.Fingers(EngineHost.MakeTouch(0, WheelPoint + by * (i / 5f), by / 5f, TouchPhase.Moved));
+		for (float end = Time.time + seconds; Time.time < end;) Play.Fingers(Finger(0, WheelPoint + by, TouchPhase.Stationary));
+		Play.Fingers(Finger(0, WheelPoint + by, TouchPhase.Ended));
+		Play.Fingers();
 		return Vector3.Angle(forward, car.forward) * (Vector3.Cross(forward, car.forward).y < 0 ? -1 : 1);
 	}
 
@@ -141,8 +131,8 @@ public class RaceTests
 		Car car = GM.mainCar;
 		float top = car.properties.speed * GM.maxVel;
 		// One thumb holds the wheel until the car runs at its top speed...
-		Fingers(Finger(0, WheelPoint, TouchPhase.Began));
-		for (float end = Time.time + 6; Time.time < end;) Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
+		Play.Fingers(Finger(0, WheelPoint, TouchPhase.Began));
+		for (float end = Time.time + 6; Time.time < end;) Play.Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
 		Assert.InRange(car.velMag, top * 0.9f, top * 1.05f);
 		// ...and the other taps Turbo.
 		Transform turbo = Play.One<TurboButton>().transform.FindChild("Turbo");
@@ -151,18 +141,18 @@ public class RaceTests
 		turbo.position = cam.transform.position + cam.transform.forward * 2f;
 		Vector2 at = cam.WorldToScreenPoint(turbo.position);
 		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Stationary, TouchPhase.Ended })
-			Fingers(Finger(0, WheelPoint, TouchPhase.Stationary), Finger(1, at, phase));
+			Play.Fingers(Finger(0, WheelPoint, TouchPhase.Stationary), Finger(1, at, phase));
 		turbo.position = place;
 		float fastest = 0;
 		for (float end = Time.time + car.properties.turboTime - 0.1f; Time.time < end;)
 		{
-			Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
+			Play.Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
 			fastest = System.Math.Max(fastest, car.velMag);
 		}
 		Assert.True(fastest > top * 1.2f, fastest + " at a top speed of " + top);
-		for (float end = Time.time + 4; Time.time < end;) Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
+		for (float end = Time.time + 4; Time.time < end;) Play.Fingers(Finger(0, WheelPoint, TouchPhase.Stationary));
 		Assert.InRange(car.velMag, top * 0.9f, top * 1.05f);
-		Fingers(Finger(0, WheelPoint, TouchPhase.Ended));
+		Play.Fingers(Finger(0, WheelPoint, TouchPhase.Ended));
 		Assert.Empty(EngineHost.Errors);
 	}
 
