@@ -320,6 +320,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		PuttedEvents = true;
 		GoogleIABManager.purchaseSucceededEvent += CatchTransactionValue;
 		GoogleIABManager.purchaseFailedEvent += Fail;
+		ParentalControl.OnHiding += QuitEvents;
 	}
 	
 	void QuitEvents()

@@ -60,9 +60,7 @@ public class StoreTests
 	public void AfterAGateClosedUnboughtADiamondPackFromTheGarageIsCreditedOnce()
 	{
 		CloseTheGateUnbought();
-		// The menu is left and comes back; then the garage's character popup buys a paid diamond pack.
-		EngineHost.LoadScene("InteractiveInterface");
-		EngineHost.StepSeconds(1);
+		// In the same menu visit, the garage's character popup buys a paid diamond pack.
 		GarageTests.Garage(2, false);
 		Play.Tap(Play.One<CharracterSelection>().transform.FindChild("Group1").FindChild("Char_Jake"));
 		int diamonds = Money.GameDiamonds;
