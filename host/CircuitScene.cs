@@ -182,6 +182,7 @@ public static partial class Scenes
 		var powerUp = Part<PowerUpButton>(Box);
 		powerUp.cam = gui;
 		powerUp.powerUpIndex = 1;
+		powerUp.counter = new[] { Text("Count", powerUp.transform, "") };
 		// The power-up held: its shuffle of the power-ups' icons, on two reels (one each side of the screen),
 		// and the tap that uses it.
 		var shuffle = Part<ShuffleAnimation>(Box.Append(typeof(BasicButton)).ToArray());

@@ -17,6 +17,11 @@ public class ButtonRespaw : MonoBehaviour {
 		enabled=false;
 	}
 	
+	void OnDestroy()
+	{
+		GM.NewLap-=StartButton;
+	}
+	
 	/// <summary>
 	/// The logic to show the respawn button, we do this by checking the player car velocity
 	/// </summary>

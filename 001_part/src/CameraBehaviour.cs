@@ -24,8 +24,8 @@ public class CameraBehaviour : MonoBehaviour
 
     public ConfirmItem ConfButt;
     /// <summary>
-    /// NextType is None, Chas, Esc, Wheel in order; the Custom coroutines rely on ++ moving None to
-    /// Chas.
+    /// NextType is None, Chas, Esc, Wheel in order; from None, each Custom coroutine moves it to its
+    /// own part (CustomChasis by ++).
     /// </summary>
     public ConfirmItem.NextType ModuleCh = 0;
 
@@ -57,6 +57,9 @@ public class CameraBehaviour : MonoBehaviour
 
     #endregion
 
+    // _3's place at Start; the part phases set _3 30 below it.
+    Vector3 _3Start;
+
     void Start()
     {
         // With no braces, only the position line depends on Vehicle; LookAt always runs.
@@ -67,6 +70,7 @@ public class CameraBehaviour : MonoBehaviour
         B.onClick += ResetCamera;
 
         iTween.Init(Titles.gameObject);        
+        _3Start = _3.position;
     }
 
     public void FadeAnotherModules(string Changer)
@@ -198,7 +202,7 @@ public class CameraBehaviour : MonoBehaviour
 			
 			yield return new WaitForSeconds(TimeAnimation + 0.05f);
 			
-			++ModuleCh;
+			ModuleCh = ConfirmItem.NextType.Esc;
 		}
 
 		if(ModuleCh == ConfirmItem.NextType.Esc)
@@ -223,7 +227,7 @@ public class CameraBehaviour : MonoBehaviour
    
         	yield return new WaitForSeconds(TimeAnimation + 0.05f);
 			
-			++ModuleCh;
+			ModuleCh = ConfirmItem.NextType.Wheel;
 		}
 
 		if(ModuleCh == ConfirmItem.NextType.Wheel)
@@ -284,8 +288,8 @@ public class CameraBehaviour : MonoBehaviour
             // per fixed step.
             CameraBehaviour.Vehicle.GetChild(0).position = transform.position + transform.forward * 30;
             CameraBehaviour.State = Phase.CustomChasis;
-            // The one-step phases move _3 down 30 each time, so the offset adds up on every entry.
-            _3.position -= new Vector3(0, 30, 0);
+            // The one-step phases set _3 30 below its place at Start, so the offset does not add up.
+            _3.position = _3Start - new Vector3(0, 30, 0);
         }
 
         else if (CameraBehaviour.State == Phase.CustomChasis)
@@ -311,7 +315,7 @@ public class CameraBehaviour : MonoBehaviour
             RotateVehicle(CameraBehaviour.Vehicle.GetChild(0));
             CameraBehaviour.Vehicle.GetChild(0).position = transform.position + transform.forward * 30;
             CameraBehaviour.State = Phase.CustomEscape;
-            _3.position -= new Vector3(0, 30, 0);
+            _3.position = _3Start - new Vector3(0, 30, 0);
         }
 
         else if (CameraBehaviour.State == Phase.CustomEscape)
@@ -337,7 +341,7 @@ public class CameraBehaviour : MonoBehaviour
             RotateVehicle(CameraBehaviour.Vehicle.GetChild(0));
             CameraBehaviour.Vehicle.GetChild(0).position = transform.position + transform.forward * 30;
             CameraBehaviour.State = Phase.CustomWheels;
-            _3.position -= new Vector3(0, 30, 0);
+            _3.position = _3Start - new Vector3(0, 30, 0);
         }
 
         else if (CameraBehaviour.State == Phase.CustomWheels)

@@ -92,6 +92,7 @@ public class Car : MonoBehaviour
 	public Transform turboEffect;
 	private ParticleSystem[] turbosEffects;
 	private int lastPowerUp = -1;
+	private int turboActivations;
 
 	#endregion
 
@@ -277,7 +278,7 @@ public class Car : MonoBehaviour
 		}
 
 		if (!finishedRace && GM.startTime > 0) {
-			properties.time += Time.deltaTime * Time.timeScale;
+			properties.time += Time.deltaTime;
 		}
 	}
 
@@ -582,9 +583,10 @@ public class Car : MonoBehaviour
 			cVel *= powerUpEffect.descriptor.SetMaxVel(cVel);
 		}
 
-		cForce = sForce = turboForce * 0.25f * GM.carForceTurbo;
-
+		// The brakes are released first, so the turbo's thrust stays the target.
 		Accelerate();
+
+		cForce = sForce = turboForce * 0.25f * GM.carForceTurbo;
 
 		StartCoroutine(StopTurbo());
 		foreach (ParticleSystem p in turbosEffects) {
@@ -597,11 +599,15 @@ public class Car : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After turboTime, returns to normal speed and thrust, keeping any power-up scaling.
+	/// After turboTime, returns to normal speed and thrust, keeping any power-up scaling; a turbo
+	/// activated meanwhile leaves that to its own stop.
 	/// </summary>
 	IEnumerator StopTurbo()
 	{
+		int activation = ++turboActivations;
 		yield return new WaitForSeconds(properties.turboTime);
+		if (activation != turboActivations)
+			yield break;
 		rigidbody.freezeRotation = false;
 		cVel = maxVel * GM.maxVel;
 		if (powerUpEffect != null) {

@@ -18,7 +18,7 @@ public class ChallangeTime : MonoBehaviour {
 		GM.EndRace += OnEndRace;
 	}
 	
-	void onDestroy(){
+	void OnDestroy(){
 		GM.Start -= OnStartRace;
 		GM.EndRace -= OnEndRace;
 	}

@@ -43,8 +43,8 @@ public class CoinAnimation : MonoBehaviour {
 		// A gap of over two seconds restarts the pickup sound sequence from the first clip.
 		if(Time.time - lastCoinTime > 2){
 			coinIndex = 0;
-			lastCoinTime = Time.time;
 		}
+		lastCoinTime = Time.time;
 		
 		audiosSources.PlayOneShot(coins[coinIndex], SoundEffectsStatic.Volume);
 		

@@ -241,10 +241,10 @@ public class CupFrame : MonoBehaviour
 			UserBadge.gameObject.SetActive(true);
 		}
 
-		// userCounter is never reset between tracks, so positions keep counting across tracks and
-		// a later track is read from where the previous one stopped.
+		// Each track's users are read from its first one, numbered from 1.
 		while (jSong["series"][serieId][trackCounter] != null)
 		{
+			userCounter = 0;
 			while (jSong["series"][serieId][trackCounter]["users"][userCounter] != null)
 			{
 				UserRanking myUser = new UserRanking {
@@ -308,6 +308,7 @@ public class CupFrame : MonoBehaviour
 
 		while (jSong["series"][serieId][trackCounter] != null)
 		{
+			userCounter = 0;
 			while (jSong["series"][serieId][trackCounter]["users"][userCounter] != null)
 			{
 				UserRanking myUser = new UserRanking {

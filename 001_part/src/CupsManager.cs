@@ -179,6 +179,13 @@ public class CupsManager : MonoBehaviour
     void OnDestroy()
     {
         btnShowTrophies.onClick-= RankingTrophies.Show;
+        // Answers still pending find no handler of this screen.
+        Web.GetRankingSuccess -= GetRankingSuccess;
+        Web.GetRankingFail -= GetRankingFail;
+        Web.GetRankingSuccess -= GetLastRankingSuccess;
+        Web.GetRankingFail -= GetLastRankingFail;
+        Web.GetRewardsSuccess -= GetRewardsSuccess;
+        Web.GetRewardsFail -= GetRewardsFail;
     }
 
     void Update()
@@ -274,7 +281,7 @@ public class CupsManager : MonoBehaviour
     private void GetRankingFail(string error)
     {
 		// Up to four retries, five tries in all; tryConsult is shared with the last-ranking and
-		// reward retries and goes back to 0 on each success.
+		// reward retries and goes back to 0 on each success and when the retries run out.
 		if (tryConsult < 4)
 		{
 			Web.GetRanking(int.MinValue);
@@ -282,6 +289,7 @@ public class CupsManager : MonoBehaviour
 		}
         else
         {
+            tryConsult = 0;
             IM.Loader(false);
             // After the retries run out, the connection dialog's action asks for the ranking again
             // through GetCurrentRanking.
@@ -377,6 +385,7 @@ public class CupsManager : MonoBehaviour
         {
             Web.GetRewardsSuccess = null;
             Web.GetRewardsFail = null;
+            tryConsult = 0;
         }
 
         Debug.Log("My Rewards Fail " + error);
@@ -417,6 +426,9 @@ public class CupsManager : MonoBehaviour
         // float.MaxValue lets the first time through.
         if (totalTime < CryptoPlayerPrefs.GetFloat(InfoTrack.id + "-SerieTime", float.MaxValue))
         {
+            // Taken off first, so a send still pending keeps one handler of each.
+            Web.SendScoreSuccess -= SendScoreSuccess;
+            Web.SendScoreFail -= SendScoreFail;
             Web.SendScoreSuccess += SendScoreSuccess;
             Web.SendScoreFail += SendScoreFail;
             Web.SendScore(InfoTrack.SerieNumber, totalTime);

@@ -5,21 +5,26 @@ public class DiamondCounter : MonoBehaviour {
 	public TextMesh text;
 	
 	int lastCount;
+	System.Action show, hide;
 	
 	void Start(){
 		text.text = Money.GameDiamonds.ToString("000000");
 		ShowAndHideAnim anim = GetComponent<ShowAndHideAnim>();
 		anim.HideImd ();
-		// Anonymous handlers cannot be unsubscribed, so they remain on GM after this object is
-		// destroyed.
-		GM.Start += delegate {
+		// The handlers are kept, so OnDestroy takes them off GM.
+		GM.Start += show = delegate {
 			anim.Show ();	
 		};
-		GM.EndRace += delegate {
+		GM.EndRace += hide = delegate {
 			anim.Hide ();
 
 		};
 		lastCount = Money.GameDiamonds; 
+	}
+	
+	void OnDestroy(){
+		GM.Start -= show;
+		GM.EndRace -= hide;
 	}
 	
 	/// <summary>

@@ -150,10 +150,11 @@ public class EndLeagueGUI : MonoBehaviour
         // OnEndScore is what shows this screen. The subscription is removed in OnDestroy.
         GM.EndScore += OnEndScore;
 
-        // There is only one navigation button, so nothing else is blocked. The scene load waits
-        // until the bounce animation completes.
+        // There is only one navigation button; it blocks itself, so later taps start no second
+        // bounce or load. The scene load waits until the bounce animation completes.
         buttonNext.onClick += () =>
         {
+            buttonNext.block = true;
             Vector3 localScale = buttonNext.transform.localScale;
 
             Vector3 scaleTarget = localScale;

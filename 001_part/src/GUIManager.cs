@@ -135,6 +135,7 @@ public class GUIManager : MonoBehaviour
     private void OnDestroy()
     {
         GM.Start -= StartRace;
+        GM.EndRace -= OnEndRace;
     }
 
     private void Start()

@@ -147,6 +147,7 @@ public class GameplayManager : MonoBehaviour {
     void OnDestroy()
     {
         GM.EndRace -= Endrace;
+        GM.TouchWheel -= mainCar.SetTouch;
         GM.EndStartAnimation -= InitCountDown;
         GM.cars = null;
         GM.powerUps = null;

@@ -31,7 +31,8 @@ public class IM : MonoBehaviour {
     public HidePopUp HidingPopUp;
     public UnlockPack PacksManager;
     /// <summary>
-    /// Static, so achievements are revealed once per process, not each time the menu scene reloads.
+    /// Static, so achievements are revealed once per process (at the first menu load signed in), not
+    /// each time the menu scene reloads.
     /// </summary>
     private static bool FireGC = false;
     public TutorialManager tm;
@@ -104,7 +105,7 @@ public class IM : MonoBehaviour {
         #endregion
         if (!FireGC) {
             GooglePlayAchievements.RevealAchievements();
-            FireGC = true;
+            FireGC = Social.localUser.authenticated;
         }
 		string publicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
         

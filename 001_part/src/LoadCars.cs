@@ -51,8 +51,9 @@ public class LoadCars : MonoBehaviour {
             return null;
         }
         Transform pivotCharracter = modelLoaded.transform.FindChild("MasterPivot");
-        // Instantiating a new GameObject leaves the original empty object in the scene as well.
-        GameObject parentCharracter = Instantiate(new GameObject("Charracter_" + name), pivotCharracter.position, pivotCharracter.rotation) as GameObject;
+        GameObject parentCharracter = new GameObject("Charracter_" + name);
+        parentCharracter.transform.position = pivotCharracter.position;
+        parentCharracter.transform.rotation = pivotCharracter.rotation;
         modelLoaded.transform.parent = parentCharracter.transform;
         parentCharracter.transform.parent = Moto;
         parentCharracter.transform.localPosition = pivot.localPosition;

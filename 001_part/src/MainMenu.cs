@@ -171,6 +171,7 @@ public class MainMenu : MonoBehaviour
 		}else{
 			Web.GetRankingSuccess = null;
 			Web.GetRankingFail = null;
+			tryConsult = 0;
 			IM.Loader(false);
 			// Cups is retried from the connection dialog's action.
 			WebConnection.Action += Cups;

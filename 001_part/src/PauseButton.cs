@@ -6,6 +6,7 @@ public class PauseButton : MonoBehaviour {
     public ShowAndHideAnim anim;
 
     private static Action gl;
+    private Action show, hide;
 
 	// Use this for initialization
 	void Start () {
@@ -13,12 +14,18 @@ public class PauseButton : MonoBehaviour {
         button.onClick += delegate { if (GM.Pause != null)  GM.Pause(); };
         // Hidden immediately; it shows only when GM.Start fires and hides again on GM.EndRace.
         anim.HideImd();
-        GM.Start += delegate {
+        GM.Start += show = delegate {
             anim.Show();
         };
-        GM.EndRace += delegate
+        GM.EndRace += hide = delegate
         {
             anim.Hide();
         };
 	}
+
+    void OnDestroy()
+    {
+        GM.Start -= show;
+        GM.EndRace -= hide;
+    }
 }

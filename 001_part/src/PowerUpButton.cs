@@ -47,7 +47,7 @@ public class PowerUpButton : MonoBehaviour
 
 		// Block
 		block = true;
-		// Kept blocked until the race starts and Full unblocks it.
+		// Kept blocked until the race starts and Full or ShowPlus unblocks it.
 		foreach (OffsetAnimation f in offsetAnimation)
 		{
 			f.Animate(0f, false);
@@ -83,7 +83,8 @@ public class PowerUpButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With a stock, the button fills and is unblocked at race start; without one it stays blocked.
+	/// With a stock, the button fills and is unblocked at race start; without one ShowPlus unblocks it
+	/// for the offer.
 	/// </summary>
 	void StartRace()
 	{
@@ -229,8 +230,8 @@ public class PowerUpButton : MonoBehaviour
 			--quantity;
 		}
 
-		// Blocked after every click; only Full, after time seconds, unblocks it, and only while
-		// items remain.
+		// Blocked after every click; Full, after time seconds, unblocks it while items remain, and
+		// ShowPlus once none is left.
 		block = true;
 		foreach (TextMesh t in counter)
 		{
@@ -268,7 +269,6 @@ public class PowerUpButton : MonoBehaviour
 
 		if (quantity > 0)
 		{
-			// When empty, the button stays blocked and no later Full call unblocks it.
 			Invoke("Full", time);
 		}
 		else
@@ -279,5 +279,7 @@ public class PowerUpButton : MonoBehaviour
 
 	private void ShowPlus()
 	{
+		// Empty: clicks go to the offer.
+		block = false;
 	}
 }

@@ -47,7 +47,9 @@ public class RaceCharracterSelection : MonoBehaviour
 		Transform Pivot = Moto.FindChild("pivot_master"),
 		FindedPos = NewCharracter.transform.FindChild("MasterPivot");
 
-		GameObject Offset = Instantiate(new GameObject("Charracter_"+CharracterName),FindedPos.position,FindedPos.rotation) as GameObject;
+		GameObject Offset = new GameObject("Charracter_"+CharracterName);
+		Offset.transform.position = FindedPos.position;
+		Offset.transform.rotation = FindedPos.rotation;
 		NewCharracter.transform.parent = Offset.transform;
 		Offset.transform.parent = Moto;
 		Offset.transform.localPosition = Pivot.localPosition;

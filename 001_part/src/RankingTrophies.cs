@@ -195,6 +195,7 @@ public class RankingTrophies : MonoBehaviour {
 		} else {
 			Web.GetTrophiesSuccess = null;
 			Web.GetTrophiesFail = null;
+			tries = 0;
 			IM.Loader(false);
 			
 			// The prompt's action restarts the whole Show flow.
@@ -240,6 +241,7 @@ public class RankingTrophies : MonoBehaviour {
 			// After the retries the ranking stays as it was, with no prompt.
 			Web.RankingTrophiesSuccess = null;
 			Web.RankingTrophiesFail = null;
+			tries = 0;
 		}
 		
 		Debug.Log("Ranking trophies fail " + error);

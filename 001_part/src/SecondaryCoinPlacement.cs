@@ -29,6 +29,11 @@ public class SecondaryCoinPlacement : MonoBehaviour {
         GM.NewLap += Configure;
     }
 
+    void OnDestroy()
+    {
+        GM.NewLap -= Configure;
+    }
+
     void Configure()
     {
         foreach (GameObject g in diamonds) Destroy(g);

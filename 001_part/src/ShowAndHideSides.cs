@@ -5,12 +5,13 @@ public class ShowAndHideSides : MonoBehaviour
     private bool showingLeft = false;
     public ShowAndHideAnim[] left;
 	public ShowAndHideAnim[] right;
+    private System.Action onStart, onEndRace;
 
     void Start()
     {
         // Stays disabled, ignoring input, until the race starts.
         enabled = false;
-        GM.Start += () =>
+        GM.Start += onStart = () =>
         {
             // The flag is reset so that ShowSide(true) is not skipped by its early return and
             // really shows the left side.
@@ -18,7 +19,7 @@ public class ShowAndHideSides : MonoBehaviour
             ShowSide(true);
             enabled = true;
         };
-        GM.EndRace += () =>
+        GM.EndRace += onEndRace = () =>
         {
             enabled = false;
             foreach (ShowAndHideAnim anim in left)
@@ -39,6 +40,12 @@ public class ShowAndHideSides : MonoBehaviour
         {
             anim.HideImd();
         }
+    }
+
+    void OnDestroy()
+    {
+        GM.Start -= onStart;
+        GM.EndRace -= onEndRace;
     }
 
     void Update()

@@ -82,9 +82,9 @@ public class Swipe : MonoBehaviour {
 		swipeCtrl.Setup();
         swipeCtrl.resetSmoothValue();
 
-        // 0.5 / maxValue. With 5 cards, maxValue is 4, so the factor is 0.125. A single card makes
-        // maxValue 0 and the factor infinite.
-        swipeSmoothFactor = 0.5f / swipeCtrl.maxValue;
+        // 0.5 / maxValue. With 5 cards, maxValue is 4, so the factor is 0.125. A single card
+        // (maxValue 0) takes 0.5, as two do.
+        swipeSmoothFactor = 0.5f / Mathf.Max(swipeCtrl.maxValue, 1);
 		swipeSmoothObjects = swipeSmoothFactor * objs.Length;
 		
 		positions = new Vector3[objs.Length];

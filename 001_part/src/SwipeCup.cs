@@ -33,7 +33,8 @@ public class SwipeCup : MonoBehaviour {
 
 		// swipeSmoothObjects uses the original count, while Update multiplies the offset by the
 		// tripled count. The spacing math depends on that mismatch.
-		swipeSmoothFactor = 0.5f / swipeCtrl.maxValue;
+		// A single item (maxValue 0) takes 0.5, as two do.
+		swipeSmoothFactor = 0.5f / Mathf.Max(swipeCtrl.maxValue, 1);
 		swipeSmoothObjects = swipeSmoothFactor * objs.Count;
 
 		List<Transform> objsFirst = new List<Transform>();

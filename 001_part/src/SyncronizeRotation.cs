@@ -34,10 +34,10 @@ public class SyncronizeRotation : MonoBehaviour {
 			else
 			{
 				Vector3 nRot=transform.localEulerAngles;
-				nRot.z = oRot + look.angle;
 				// Lerping by deltaTime*5 closes about 5% of the gap per frame at 100 fps, giving a
-				// smoothed visual turn.
-				transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, nRot,Time.deltaTime*5);
+				// smoothed visual turn; LerpAngle takes the short way across 0/360.
+				nRot.z = Mathf.LerpAngle(nRot.z, oRot + look.angle, Time.deltaTime*5);
+				transform.localEulerAngles = nRot;
 			}
 		}
 		else
@@ -47,8 +47,8 @@ public class SyncronizeRotation : MonoBehaviour {
 			else
 			{
 				Vector3 nRot=transform.localEulerAngles;
-				nRot.z = oRot + Car.axisHorizontal * 20;
-				transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, nRot,Time.deltaTime*5);
+				nRot.z = Mathf.LerpAngle(nRot.z, oRot + Car.axisHorizontal * 20, Time.deltaTime*5);
+				transform.localEulerAngles = nRot;
 			}
 		}	
 	}

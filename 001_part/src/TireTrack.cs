@@ -19,6 +19,11 @@ public class TireTrack : MonoBehaviour {
 		isFree=false;
 	}
 
+	void OnDestroy ()
+	{
+		Destroy(mesh);
+	}
+
 	void Update () 
 	{
 		if(!isFree)return;

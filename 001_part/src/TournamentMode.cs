@@ -58,8 +58,8 @@ public class TournamentMode : MonoBehaviour
 	public static int AllStars = -1;
 	
 	/// <summary>
-	/// This holds the smallest star requirement among locked tournaments. It starts at 1000 and is
-	/// only ever lowered.
+	/// This holds the smallest star requirement among locked tournaments. Each Awake starts it again
+	/// at 1000 and lowers it.
 	/// </summary>
 	public static int NextUnlock = 1000;
 	
@@ -129,6 +129,7 @@ public class TournamentMode : MonoBehaviour
     void Awake()
     {
         GetAllStars();
+        NextUnlock = 1000;
 
         var screens = new List<Transform>(transform.childCount);
         foreach (Transform screen in transform)

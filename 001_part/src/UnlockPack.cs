@@ -353,9 +353,10 @@ public class UnlockPack : MonoBehaviour
 	
 	private void ShowContent()
 	{
-		// Turning off the cut zone stops Update from calling ShowContent again on the following
-		// frames of the same drag.
+		// Turning off the cut zone and ending the swipe stop Update from calling ShowContent again
+		// on the following frames of the same drag, or at the next press.
 		mngr.cutZone.enabled = false;
+		mngr.Hiting = false;
 		
 		iTween.ScaleTo(mngr.iconPack.gameObject, iTween.Hash("scale", Vector3.zero, "time", .5f, "easetype", iTween.EaseType.spring, "ignoretimescale", true));
 		iTween.ScaleTo(mngr.content.gameObject, iTween.Hash("scale", Vector3.one, "time", .5f, "easetype", iTween.EaseType.spring, "ignoretimescale", true));

@@ -155,6 +155,13 @@ public class VehicleManager
             if (CupsManager.InfoTrack.playerNames[i].Equals("Me"))
                 continue;
 
+            // Rival positions skip mainPlayer.position, so no rival shares it. The default
+            // int.MaxValue never gets skipped.
+            if (mainPlayer.position == pos)
+            {
+                pos++;
+            }
+
             string player = CupsManager.InfoTrack.playerNames[i];
             // Speed, acceleration and turboTime are each drawn on their own within [difMin,
             // difMax].
@@ -163,13 +170,6 @@ public class VehicleManager
             p.points = CupsManager.GetPlayerScore(player);
 
             pos++;
-
-            // Rival positions skip mainPlayer.position, so no rival shares it. The default
-            // int.MaxValue never gets skipped.
-            if (mainPlayer.position == pos)
-            {
-                pos++;
-            }
         }
 
         CreateNewTourment(mainPlayer, list);

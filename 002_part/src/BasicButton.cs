@@ -68,8 +68,8 @@ public class BasicButton : MonoBehaviour {
             return;
         }
 		
-		// Each collider is checked in turn; a later collider's result overwrites an earlier one in
-		// the same frame.
+		// Each collider is checked in turn; a later collider's hit overwrites an earlier one in the
+		// same frame, and a miss counts only while none of the colliders is hit.
 		foreach(Collider coll in colliders){
             
 			// Only the closest hit along the ray counts, so a collider in front of this one takes
@@ -108,7 +108,7 @@ public class BasicButton : MonoBehaviour {
 						
 					case TouchPhase.Ended:
 					
-						if(state == ButtonClickStates.Press){
+						if(state == ButtonClickStates.Press || state == ButtonClickStates.StartPress){
 							// Clicks only if the touch moved less than 30 pixels from where it
 							// began, so drags do not click.
 							if(hit.distPosMag < 30){
@@ -135,7 +135,7 @@ public class BasicButton : MonoBehaviour {
 						break;
 					
 				}
-			}else{
+			}else if(!colliders.Exists(c => Mouse.hasCollidedFirstTouch(c) != null)){
                 // When the touch is off the button and none is held, return to Normal. While the
                 // earlier touch is still down, mark RoolOff.
                 if (oldTouch == null || oldTouch.state == TouchPhase.Ended)

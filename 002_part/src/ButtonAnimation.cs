@@ -25,6 +25,8 @@ public class ButtonAnimation : MonoBehaviour {
 
         // punchToParent needs a parent transform.
         punched = punchToParent ? transform.parent.gameObject : gameObject;
+        // The rest scale is read once, so a click during the punch springs back to it.
+        oScale = punched.transform.localScale;
 
     }
 
@@ -36,9 +38,8 @@ public class ButtonAnimation : MonoBehaviour {
 
     void OnClick()
     {
-        // Jumps to 1.5 times the current scale and springs back over 0.4 s. Example: scale 1 shows
+        // Jumps to 1.5 times the rest scale and springs back over 0.4 s. Example: scale 1 shows
         // 1.5, then settles at 1.
-        oScale = punched.transform.localScale;
         punched.transform.localScale = oScale * 1.5f;
         iTween.ScaleTo(punched, iTween.Hash("scale", oScale, "time", 0.4f, "easetype", iTween.EaseType.easeOutElastic));
         // Fades to the stored colour over 0.1 s, only when this object has a renderer.

@@ -20,6 +20,7 @@ public class LocalizedMainTexture : MonoBehaviour
     {
         Release();
         LocalizationManager.onLoadLanguage -= OnLoadLanguage;
+        Destroy(mat);
     }
 
     void OnLoadLanguage()

@@ -401,7 +401,7 @@ public class Mouse {
 			case TouchPhase.Ended:
 			case TouchPhase.Canceled:
 				
-				if(mouseState == States.press){
+				if(mouseState == States.press || mouseState == States.startPress){
 					mouseState = States.endPress;
 				}
 				

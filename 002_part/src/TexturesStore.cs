@@ -21,6 +21,7 @@ public class TexturesStore {
         {
             TextureCount fC = textures[name];
             fC.nr++;
+            textures[name] = fC;
             return fC.texture;
         }
 
@@ -34,7 +35,7 @@ public class TexturesStore {
 
         TextureCount nC;
         nC = new TextureCount();
-        nC.nr = 0;
+        nC.nr = 1;
         nC.texture = texture;
         textures.Add(name, nC);
 
@@ -51,7 +52,8 @@ public class TexturesStore {
             return;
         TextureCount fC = textures[name];
         fC.nr--;
-        // Unloads the asset and forgets the name once the count is below 1.
+        textures[name] = fC;
+        // Unloads the asset and forgets the name once no holder is left.
         if (fC.nr < 1)
         {
             Resources.UnloadAsset(fC.texture);

@@ -240,6 +240,7 @@ namespace UnityEngine
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 

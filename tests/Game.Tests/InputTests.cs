@@ -44,4 +44,31 @@ public class InputTests
 	{
 		Assert.Equal(0, Press(ButtonScene(), new Vector3(30, 0, 0)));
 	}
+
+	[Fact]
+	public void AQuickTapClicksOnceAndEndsThePointersPress()
+	{
+		BasicButton button = ButtonScene();
+		int clicks = 0;
+		button.onClick += () => clicks++;
+		// The finger is down for one frame only.
+		Vector2 at = Camera.main.WorldToScreenPoint(button.transform.position);
+		Play.Fingers(EngineHost.MakeTouch(0, at, Vector2.zero, TouchPhase.Began));
+		Play.Fingers(EngineHost.MakeTouch(0, at, Vector2.zero, TouchPhase.Ended));
+		Assert.Equal(Mouse.States.endPress, Mouse.State);
+		Play.Fingers();
+		EngineHost.Step(3);
+		Assert.Equal(1, clicks);
+		Assert.Equal(Mouse.States.normal, Mouse.State);
+	}
+
+	[Fact]
+	public void AButtonPressedOnOneOfItsTwoCollidersClicks()
+	{
+		BasicButton button = ButtonScene();
+		var other = new GameObject("Other", typeof(Collider));
+		other.transform.position = new Vector3(5, 0, 2);
+		button.colliders.Add(other.collider);
+		Assert.Equal(1, Press(button, Vector3.zero));
+	}
 }

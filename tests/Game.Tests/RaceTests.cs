@@ -96,6 +96,19 @@ public class RaceTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	[Fact]
+	public void AtTheRaceStartTheEmptyPowerUpButtonOffersAnItemAndASecondTapTakesIt()
+	{
+		Play.QuickRace();
+		PowerUpButton button = Play.One<PowerUpButton>();
+		TextMesh count = button.counter[0];
+		Play.Drag(button, Vector2.zero);
+		Assert.Equal("00", count.text);
+		Play.Drag(button, Vector2.zero);
+		Assert.Equal("01", count.text);
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	static Touch Finger(int id, Vector2 at, TouchPhase phase) { return EngineHost.MakeTouch(id, at, Vector2.zero, phase); }
 
 	/// <summary>Where the player's thumb takes the wheel: low on the screen, away from the HUD.</summary>
