@@ -213,10 +213,10 @@ public class LocalizationManager
                     index = tagEnd + 1;
                     if (key != null)
                     {
-                        LocationTexture text = new LocationTexture();
-                        text.location = xml.Substring(index, StringHelper.findIndexSubString(xml, "</t>", index, 1) - index);
+                        LocationTexture texture = new LocationTexture();
+                        texture.location = xml.Substring(index, StringHelper.findIndexSubString(xml, "</t>", index, 1) - index);
                         if (!textures.ContainsKey(key))
-                            textures.Add(key, text);
+                            textures.Add(key, texture);
                         else
                             Debug.LogWarning("Already countais Key: " + key);
                     }
@@ -238,10 +238,10 @@ public class LocalizationManager
                     index = tagEnd + 1;
                     if (key != null)
                     {
-                        LocationAudio text = new LocationAudio();
-                        text.location = xml.Substring(index, StringHelper.findIndexSubString(xml, "</a>", index, 1) - index);
+                        LocationAudio audio = new LocationAudio();
+                        audio.location = xml.Substring(index, StringHelper.findIndexSubString(xml, "</a>", index, 1) - index);
                         if (!audios.ContainsKey(key))
-                            audios.Add(key, text);
+                            audios.Add(key, audio);
                         else
                             Debug.LogWarning("Already countais Key: " + key);
                     }

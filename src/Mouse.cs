@@ -288,7 +288,7 @@ public class Mouse {
 			touch.touch = t;
 			touch.touchID = t.fingerId;
 
-            touch.hits = Physics.RaycastAll(cam.ScreenPointToRay((Vector3)t.position), 20, layer);
+            touch.hits = Physics.RaycastAll(cam.ScreenPointToRay(t.position), 20, layer);
             if (touch.hits != null)
             {
                 touch.collisionCount = touch.hits.Length;

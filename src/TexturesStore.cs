@@ -19,10 +19,10 @@ public class TexturesStore {
     {
         if (textures.ContainsKey(name))
         {
-            TextureCount fC = textures[name];
-            fC.nr++;
-            textures[name] = fC;
-            return fC.texture;
+            TextureCount tC = textures[name];
+            tC.nr++;
+            textures[name] = tC;
+            return tC.texture;
         }
 
         Texture texture = Resources.Load("Languages/" + LocalizationManager.UseLanguageString + "/Textures/" + name, typeof(Texture)) as Texture;
@@ -50,13 +50,13 @@ public class TexturesStore {
         // Empty and unknown names are ignored.
         if (!textures.ContainsKey(name))
             return;
-        TextureCount fC = textures[name];
-        fC.nr--;
-        textures[name] = fC;
+        TextureCount tC = textures[name];
+        tC.nr--;
+        textures[name] = tC;
         // Unloads the asset and forgets the name once no holder is left.
-        if (fC.nr < 1)
+        if (tC.nr < 1)
         {
-            Resources.UnloadAsset(fC.texture);
+            Resources.UnloadAsset(tC.texture);
             textures.Remove(name);
         }
     }
