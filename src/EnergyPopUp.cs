@@ -45,7 +45,7 @@ public class EnergyPopUp : MonoBehaviour {
 
 		// The arrow moves to child index health, so health + 1 children are needed; at 5 or more
 		// nothing here changes.
-		if(HealthMoto.health<5)
+		if(HealthMoto.health<HealthMoto.MaxHealth)
 		{
 			for(int i=0;i<HealthMoto.health;i++) {
 				_batery = this.bateriesContainer.GetChild(i).GetComponent<SpriteRenderer>();

@@ -27,7 +27,7 @@ public class RandomObjectPlacer : MonoBehaviour {
             return;
         }
         // Capped at the child count so that picking without repeats cannot run out of points.
-        counter = 4;
+        counter = itensPerLap;
         if (counter > transform.childCount) counter = transform.childCount;
 
         GM.NewLap += OnNewLap;

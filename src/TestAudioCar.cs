@@ -41,10 +41,8 @@ public class TestAudioCar : MonoBehaviour {
     public static float QuadEaseInOut(float t, float b, float c, float d)
     {
         if ((t /= d * 0.5f) < 1f) return c * 0.5f * t * t + b;
-        float num = -c * 0.5f;
-        float num2 = t - 1f;
-        t = num2;
-        return num * (num2 * (t - 2f) - 1f) + b;
+        t -= 1f;
+        return -c * 0.5f * (t * (t - 2f) - 1f) + b;
     }
 
     public static float CosEase(float t, float b, float c, float d)

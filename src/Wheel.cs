@@ -20,7 +20,7 @@ public class Wheel : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		screenPos = (Vector2)guiCam.WorldToScreenPoint(transform.position);
+		screenPos = guiCam.WorldToScreenPoint(transform.position);
 	}
 	
 	void OnDestroy(){
@@ -46,9 +46,9 @@ public class Wheel : MonoBehaviour {
 		if(pressing){
 			touchPos = Mouse.GetTouch.currentPos;
 			Vector2 dist = touchPos - screenPos;
-			// Atan2(x, y) measures the angle from straight up, clockwise positive; 57.29578
+			// Atan2(x, y) measures the angle from straight up, clockwise positive; Rad2Deg
 			// converts radians to degrees.
-			angle = Mathf.Atan2(dist.x,dist.y) * 57.29578f;
+			angle = Mathf.Atan2(dist.x,dist.y) * Mathf.Rad2Deg;
 			
 			//limit angle
 			angle = angle>0f?Mathf.Clamp(angle,-15f,165f):Mathf.Clamp(angle,-165f,15f);

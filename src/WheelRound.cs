@@ -38,7 +38,7 @@ public class WheelRound : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		screenPos = (Vector2)guiCam.WorldToScreenPoint(transform.position);
+		screenPos = guiCam.WorldToScreenPoint(transform.position);
 		Color tempC = renderer.material.color;
 		tempC.a = 0;
 		renderer.material.color = tempC;
@@ -63,7 +63,7 @@ public class WheelRound : MonoBehaviour {
 				transform.position = guiCam.ScreenToWorldPoint(new Vector3(Mouse.GetTouch.currentPos.x,Mouse.GetTouch.currentPos.y,9f)) - forward * distance;
 				// The wheel centre is stored in screen space because later drag directions are
 				// measured from it.
-				screenPos = (Vector2)guiCam.WorldToScreenPoint(transform.position);
+				screenPos = guiCam.WorldToScreenPoint(transform.position);
 				
 				iTween.ColorTo(gameObject,iTween.Hash("a",0.75f,"time",0.1f));
 				
@@ -100,7 +100,7 @@ public class WheelRound : MonoBehaviour {
 	}
 	
 	void SetWheelRotation(Vector3 dir){
-		angle = Mathf.Atan2(dir.x,dir.y) * 57.29578f;
+		angle = Mathf.Atan2(dir.x,dir.y) * Mathf.Rad2Deg;
 	}
 	
 	void SetCamera(int camIndex){

@@ -231,7 +231,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
-		internal const float Rad2Deg = (float)(180.0 / Math.PI);
+		public const float Rad2Deg = (float)(180.0 / Math.PI);
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
