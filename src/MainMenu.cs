@@ -16,7 +16,7 @@ public class MainMenu : MonoBehaviour
 	private Vector3 pos; 
 	public List<ShowAndHideAnim> anims = new List<ShowAndHideAnim>();
 
-	public static bool Echo = false;
+	public static bool BackFromRace = false;
 	
 	public void SetUp ()
 	{
@@ -212,7 +212,7 @@ public class MainMenu : MonoBehaviour
 		foreach(ShowAndHideAnim a in anims){
 			a.Show();
 		}
-		if (MainMenu.Echo)
+		if (MainMenu.BackFromRace)
 		{
 			TutorialManager.ShowBadge (TutorialManager.Flag.Store);
 		}

@@ -515,7 +515,7 @@ public class OptionsController : MonoBehaviour
 			}
 		}
 		
-		MainMenu.Echo = true;
+		MainMenu.BackFromRace = true;
 		
 		Omniture();
 

@@ -110,8 +110,8 @@ public class TournamentFrame : MonoBehaviour {
 			PlaySound.Play("ButtonGeneric");
 			
 			// This expects the frame renderer to sit two levels below the TournamentFrame object.
-			var mesh = frame.transform.parent.parent.GetComponent<TournamentFrame>();
-			mesh.WaitLoadLevel(nameL);
+			var tournamentFrame = frame.transform.parent.parent.GetComponent<TournamentFrame>();
+			tournamentFrame.WaitLoadLevel(nameL);
 		}
 		
 		public void Unload()
@@ -159,7 +159,7 @@ public class TournamentFrame : MonoBehaviour {
 		GA.API.Design.NewEvent("Adventure:" + TournamentControl.lastTournament.name.Replace(" ", string.Empty) + ":" + levelToLoad);
 
 		LoadCircuit.levelName = levelToLoad;
-		MainMenu.Echo = true;
+		MainMenu.BackFromRace = true;
 		
 		if(TournamentControl.lastTournament != null)
 		{

@@ -10,7 +10,7 @@ public class MiscTests
 	{
 		Play.StartToMenu();
 		// Back from a race, the menu asks for the store's badge.
-		MainMenu.Echo = true;
+		MainMenu.BackFromRace = true;
 		EngineHost.LoadScene("InteractiveInterface");
 		EngineHost.StepSeconds(1);
 		TutorialManager badge = Play.One<TutorialManager>();

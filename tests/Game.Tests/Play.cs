@@ -26,7 +26,7 @@ public static class Play
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		EngineHost.Language = SystemLanguage.English;
 		IM.startsIn = IM.StartPoint.Menu;
-		MainMenu.Echo = false;
+		MainMenu.BackFromRace = false;
 		LocalizationManager.ResetDefault();
 		TournamentControl.lastTournament = null;
 		GT.Game = GT.TypeGame.Adventure;
