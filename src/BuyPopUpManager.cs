@@ -44,13 +44,13 @@ public class BuyPopUpManager : MonoBehaviour {
 		
 		if(Screen.height > Screen.width){
 			float aspect = (3f/4f);
-			float number = (float) Screen.width/(float) Screen.height;
-			scale.x*=(aspect/number);
+			float currentRatio = (float) Screen.width/(float) Screen.height;
+			scale.x*=(aspect/currentRatio);
 		}
 		else{
 			float aspect = (2f/3f);
-			float number = (float) Screen.height/(float) Screen.width;
-			scale.x*=(number/aspect);
+			float currentRatio = (float) Screen.height/(float) Screen.width;
+			scale.x*=(currentRatio/aspect);
 		}
 		
 		center.transform.localScale = scale;

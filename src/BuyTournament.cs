@@ -26,13 +26,13 @@ public class BuyTournament : MonoBehaviour {
 		
 		if(Screen.height > Screen.width){
 			float aspect = (3f/4f);
-			float number = (float) Screen.width/(float) Screen.height;
-			inst.scale.x*=(aspect/number);
+			float currentRatio = (float) Screen.width/(float) Screen.height;
+			inst.scale.x*=(aspect/currentRatio);
 		}
 		else{
 			float aspect = (2f/3f);
-			float number = (float) Screen.height/(float) Screen.width;
-			inst.scale.x*=(number/aspect);
+			float currentRatio = (float) Screen.height/(float) Screen.width;
+			inst.scale.x*=(currentRatio/aspect);
 		}
 		
 		center.transform.localScale = scale;

@@ -139,11 +139,11 @@ public class ConfirmItem : MonoBehaviour
 	{gameObject.SetActive(false); }
 
 	bool RayImpact(Collider _Col)
-	{	Ray MyCamera = MyCam.ScreenPointToRay(Input.mousePosition);
+	{	Ray MyRay = MyCam.ScreenPointToRay(Input.mousePosition);
 		RaycastHit Impact;
 		
 		// Only hits within 30 units count; a hit also punches the button.
-		if (_Col.Raycast(MyCamera, out Impact, 30))
+		if (_Col.Raycast(MyRay, out Impact, 30))
 		{	iTween.PunchScale(_Col.gameObject, iTween.Hash("x", .1f, "y", .1f, "islocal", true));
             return true;
         }

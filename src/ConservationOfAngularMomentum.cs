@@ -24,27 +24,27 @@ public class ConservationOfAngularMomentum : MonoBehaviour
 	void FixedUpdate()
 	{
 		Vector3 euler = transform.localEulerAngles;
-		bool b = false;
+		bool clamped = false;
 		// Euler angles come as 0..360, so below 180 is a positive tilt and above is negative.
 		if (euler.x < 180) {
 			if (euler.x > 50) {
 				euler.x = 50;
-				b = true;
+				clamped = true;
 			}
 		} else if (euler.x < 310) {
 			euler.x = 310;
-			b = true;
+			clamped = true;
 		}
 		if (euler.z < 180) {
 			if (euler.z > 50) {
 				euler.z = 50;
-				b = true;
+				clamped = true;
 			}
 		} else if (euler.z < 310) {
 			euler.z = 310;
-			b = true;
+			clamped = true;
 		}
-		if (b) {
+		if (clamped) {
 			transform.localEulerAngles = euler;
 		}
 	}

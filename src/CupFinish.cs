@@ -38,17 +38,17 @@ public class CupFinish : MonoBehaviour
 		{
 			// In landscape the x scale shrinks in proportion to height/width against a 2:3
 			// reference, so at 9:16 landscape x becomes 0.5625 / 0.6667 ≈ 0.84 of its original.
-			float aspectoActual = 2f / 3f;
+			float aspectoOriginal = 2f / 3f;
 			float relacionActual = (float)Screen.height / (float)Screen.width;
 
-			scale.x *= relacionActual / aspectoActual;
+			scale.x *= relacionActual / aspectoOriginal;
 		}
 		else //vertical
 		{
-			float aspectoActual = 3f / 4f;
+			float aspectoOriginal = 3f / 4f;
 			float relacionActual = (float)Screen.width / (float)Screen.height;
 
-			scale.x *= aspectoActual / relacionActual;
+			scale.x *= aspectoOriginal / relacionActual;
 		}
 
 		center.transform.localScale = scale;

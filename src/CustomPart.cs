@@ -44,7 +44,7 @@ public class CustomPart : MonoBehaviour
     public Texture[] backColor;
     private Material back;
     public Transform parent;
-    private Transform coll2;
+    private Transform itemToEquip;
     public static bool noInteractuate;
     private bool lostOportunity;
 
@@ -270,7 +270,7 @@ public class CustomPart : MonoBehaviour
                 {
                     canPutTheItem = false;
                     CustomizeVehicle.SetPartsOriginalPos(MyMoto);
-                    coll2 = theItem;
+                    itemToEquip = theItem;
                     Invoke("equipItem", 0.1f);
                 }
                 else
@@ -341,7 +341,7 @@ public class CustomPart : MonoBehaviour
     private void equipItem()
     {
         canPutTheItem = true;
-        EquipItem(coll2);
+        EquipItem(itemToEquip);
     }
 
     void motoRotation(Transform moto)

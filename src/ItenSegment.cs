@@ -39,11 +39,11 @@ public class ItenSegment : MonoBehaviour {
 	/// point of this grid.
 	/// </summary>
 	public void SetSegment(GameObject seg){
-		ItenSegmentDefinition seg2 = seg.GetComponent<ItenSegmentDefinition>();
-		if(seg2.grid == null)
-			seg2.CalculatePoints();
+		ItenSegmentDefinition definition = seg.GetComponent<ItenSegmentDefinition>();
+		if(definition.grid == null)
+			definition.CalculatePoints();
 		
-		ItenSegmentDefinition.Pair[,] gr = seg2.grid;
+		ItenSegmentDefinition.Pair[,] gr = definition.grid;
 		int i,j,width = gr.GetLength(0),height = gr.GetLength(1);
 		ItenSegmentDefinition.Pair pair;
 		for(i=0;i<width;i++){

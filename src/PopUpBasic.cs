@@ -40,7 +40,7 @@ public class PopUpBasic : MonoBehaviour {
     public GameObject popUpAnchor;
 
     private Vector3 oScale;
-    private float a;
+    private float backAlpha;
     private float time = 1.5f;
     #endregion VARIABLES
 
@@ -60,7 +60,7 @@ public class PopUpBasic : MonoBehaviour {
         // Captured once so Show can grow the anchor from zero back to its designed scale.
         oScale = popUpAnchor.transform.localScale;
         // Backdrop's designed alpha; Show fades from 0 up to this and Hide fades back to 0.
-        a = back.renderer.material.color.a;
+        backAlpha = back.renderer.material.color.a;
     }
 
 
@@ -206,7 +206,7 @@ public class PopUpBasic : MonoBehaviour {
         c.a = 0;
         back.renderer.material.color = c;
 
-        iTween.ColorTo(back, iTween.Hash("a", a, "time", 0.75f));
+        iTween.ColorTo(back, iTween.Hash("a", backAlpha, "time", 0.75f));
     }
 
     private void Hide()

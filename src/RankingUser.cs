@@ -19,18 +19,18 @@ public class RankingUser : MonoBehaviour
         this.pointsText.text = points;
         // Spaces are stripped from the name for the lookup; if no entry is found, the raw name is
         // shown.
-        LocationText tex = LocalizationManager.GetText(charName.Replace(" ", string.Empty));
-        if (tex == null)
+        LocationText locText = LocalizationManager.GetText(charName.Replace(" ", string.Empty));
+        if (locText == null)
         {
             this.characterName.text = charName;
         }
         else
         {
-            this.characterName.text = tex.text;
+            this.characterName.text = locText.text;
 
-            if (!string.IsNullOrEmpty(tex.font))
+            if (!string.IsNullOrEmpty(locText.font))
             {
-                Font f = FontStore.GetFont(tex.font);
+                Font f = FontStore.GetFont(locText.font);
 
                 if (f != null)
                 {

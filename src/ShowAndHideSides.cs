@@ -84,17 +84,17 @@ public class ShowAndHideSides : MonoBehaviour
         }
     }
 
-    private void ShowSide(bool clickLeft)
+    private void ShowSide(bool showLeft)
     {
         // Skips repeated calls so the animations are not restarted every frame.
-        if (showingLeft == clickLeft)
+        if (showingLeft == showLeft)
         {
             return;
         }
 
-        showingLeft = clickLeft;
+        showingLeft = showLeft;
 
-        if (clickLeft)
+        if (showLeft)
         {
 			foreach (ShowAndHideAnim anim in left)
 			{

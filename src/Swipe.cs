@@ -105,10 +105,10 @@ public class Swipe : MonoBehaviour {
         if (BlockSwipe == true)
             return;
 
-        var num = objs.Length;
-        var offset = swipeCtrl.smoothValue * swipeSmoothFactor * num;
+        var count = objs.Length;
+        var offset = swipeCtrl.smoothValue * swipeSmoothFactor * count;
 
-        for (var i = 0; i < num; i++) {
+        for (var i = 0; i < count; i++) {
             // Card i sits at its start position plus (i*0.625 - smooth*0.625) along direction when
             // there are 5 cards. The current card therefore stays at its start spot.
             objs[i].localPosition = positions[i] + (i * swipeSmoothObjects - offset) * direction;

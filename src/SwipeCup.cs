@@ -43,20 +43,20 @@ public class SwipeCup : MonoBehaviour {
 			GameObject newObjectFirst;
 			GameObject newObjectLast;
 			for(int i = 0 ; i <  objs.Count ; i++){
-				Transform newTransform = objs[i];
+				Transform original = objs[i];
 				
-				newObjectFirst = Object.Instantiate(newTransform.gameObject) as GameObject;
+				newObjectFirst = Object.Instantiate(original.gameObject) as GameObject;
 				newObjectFirst.transform.parent = this.transform;
-				newObjectFirst.transform.localPosition = newTransform.localPosition;
-				newObjectFirst.transform.localScale = newTransform.localScale;
-				newObjectFirst.transform.localRotation = newTransform.localRotation;
+				newObjectFirst.transform.localPosition = original.localPosition;
+				newObjectFirst.transform.localScale = original.localScale;
+				newObjectFirst.transform.localRotation = original.localRotation;
 				objsFirst.Add(newObjectFirst.transform);
 				
-				newObjectLast = Object.Instantiate(newTransform.gameObject) as GameObject;
+				newObjectLast = Object.Instantiate(original.gameObject) as GameObject;
 				newObjectLast.transform.parent = this.transform;
-				newObjectLast.transform.localPosition = newTransform.localPosition;
-				newObjectLast.transform.localScale = newTransform.localScale;
-				newObjectLast.transform.localRotation = newTransform.localRotation;
+				newObjectLast.transform.localPosition = original.localPosition;
+				newObjectLast.transform.localScale = original.localScale;
+				newObjectLast.transform.localRotation = original.localRotation;
 				objsLast.Add(newObjectLast.transform);
 				
 			}
@@ -78,9 +78,9 @@ public class SwipeCup : MonoBehaviour {
 	}
 
 	void Update () {
-		var num = objs.Count;
-		var offset = swipeCtrl.smoothValue * swipeSmoothFactor * num;
-		for (var i = 0; i < num; i++) {
+		var count = objs.Count;
+		var offset = swipeCtrl.smoothValue * swipeSmoothFactor * count;
+		for (var i = 0; i < count; i++) {
 			objs[i].localPosition = positions[i] + (i * swipeSmoothObjects - offset) * direction;
 		}
 	}

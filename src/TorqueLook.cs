@@ -101,24 +101,24 @@ public class TorqueLook : MonoBehaviour {
 		{
 			// Blend factor is half the speed ratio: at full speed the player's input direction and
 			// the path direction are weighted 0.5 and 0.4.
-			var one=car.velMag/(car.properties.speed*GM.maxVel)*.5f;
-			direction=backDir*(1-one)+Vector3.Normalize(aiTarget.transform.position - transform.position)*one*.8f;
+			var blend=car.velMag/(car.properties.speed*GM.maxVel)*.5f;
+			direction=backDir*(1-blend)+Vector3.Normalize(aiTarget.transform.position - transform.position)*blend*.8f;
 		}
 		
 		// No wheels on the ground means zero steering torque.
 		var directionForce=direction*force*car.wheelsOnTheGround;
-		var up=transform.forward;
+		var forward=transform.forward;
 		
-		var cError = Vector3.Cross(up, directionForce);
+		var cError = Vector3.Cross(forward, directionForce);
 		
 		var headingRate=headingController.Update(cError,Time.fixedDeltaTime);
 		// Only yaw torque is applied; pitch and roll are left to physics.
 		headingRate.x=headingRate.z=0;
 		rigidbody.AddRelativeTorque(headingRate);
-		var sdn = Vector3.Cross(V3.up, up); //get a vector perpendicular to car-desired
+		var sdn = Vector3.Cross(V3.up, forward); //get a vector perpendicular to car-desired
 		// The signed angle is positive when the desired direction lies on the side of up x
 		// forward, and is clamped to ±40 for the wheel visuals.
-		angle=Mathf.Clamp((Vector3.Angle(directionForce, up) * (Vector3.Dot(directionForce, sdn)>0 ? 1 : (-1))),-40,40);
+		angle=Mathf.Clamp((Vector3.Angle(directionForce, forward) * (Vector3.Dot(directionForce, sdn)>0 ? 1 : (-1))),-40,40);
 	}
 	
 	void SetWheelRotation(Vector3 dir)

@@ -26,12 +26,12 @@ public class VehicleManager
 
         var list = Resources.Load("List") as TextAsset;
         int state = 0;
-        var List0 = new List<string>();
-        var List1 = new List<string>();
-        var List2 = new List<string>();
-        var List3 = new List<string>();
+        var chasisList = new List<string>();
+        var escapeList = new List<string>();
+        var wheelsList = new List<string>();
+        var charactersList = new List<string>();
 
-        var currentList = List0;
+        var currentList = chasisList;
 
         using (var input = new StringReader(list.text))
         {
@@ -41,19 +41,19 @@ public class VehicleManager
                 {
                     if (line.Equals("."))
                     {
-                        // A fourth or later "." leaves currentList on List3, so any lines after it
-                        // are added to charactersNames.
+                        // A fourth or later "." leaves currentList on charactersList, so any lines
+                        // after it are added to charactersNames.
                         if (++state == 1)
                         {
-                            currentList = List1;
+                            currentList = escapeList;
                         }
                         else if (state == 2)
                         {
-                            currentList = List2;
+                            currentList = wheelsList;
                         }
                         else if (state == 3)
                         {
-                            currentList = List3;
+                            currentList = charactersList;
                         }
                     }
                     else
@@ -64,15 +64,15 @@ public class VehicleManager
             }
         }
 
-        GM.chasisNames = List0.ToArray();
-        GM.escapeNames = List1.ToArray();
-        GM.wheelsNames = List2.ToArray();
-        GM.charactersNames = List3.ToArray();
+        GM.chasisNames = chasisList.ToArray();
+        GM.escapeNames = escapeList.ToArray();
+        GM.wheelsNames = wheelsList.ToArray();
+        GM.charactersNames = charactersList.ToArray();
 
-        List0.Clear(); List0 = null;
-        List1.Clear(); List1 = null;
-        List2.Clear(); List2 = null;
-        List3.Clear(); List3 = null;
+        chasisList.Clear(); chasisList = null;
+        escapeList.Clear(); escapeList = null;
+        wheelsList.Clear(); wheelsList = null;
+        charactersList.Clear(); charactersList = null;
         currentList = null;
         started = true;
     }
